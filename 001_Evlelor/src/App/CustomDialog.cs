@@ -1,0 +1,63 @@
+using System;
+using Android.Content;
+using Android.Widget;
+using Evlelor.Core.Synchronizer;
+using Android.App;
+namespace Evlelor.App
+{
+	public class CustomDialog
+	{
+		public CustomDialog ()
+		{
+		}
+		
+		public static void ShowDialog (Context context, String titleText, String messageText, bool showCanel, Action okAction, Action cancelAction) 
+		{
+	   AlertDialog.Builder alert = new AlertDialog.Builder(context);
+	   alert.SetTitle(titleText);
+	   alert.SetMessage(messageText); 
+	   
+	   alert.SetPositiveButton("OK",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e1) {
+        ((Java.Lang.Object)alert).Dispose();
+			if (ModalDialogsLock.IsWriteLockHeld) {
+				ModalDialogsLock.ExitWriteLock();
+			}        
+        if (okAction != null) {
+        	okAction();
+        }
+    });
+         
+   	 if ( showCanel ) {
+	   	alert.SetNegativeButton("Отмена",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e1) {
+	            ((Java.Lang.Object)alert).Dispose();
+			  if (ModalDialogsLock.IsWriteLockHeld) {
+					ModalDialogsLock.ExitWriteLock();
+				}
+	            if (cancelAction != null) {
+	            	cancelAction();
+	            }
+	   	    });
+   	 }
+
+        ModalDialogsLock.TryEnterWriteLock ( -1 );
+        alert.Show();
+   }
+	  
+		public static void ShowAlrert (Context context, String titleText, String alertText)
+		{
+	   AlertDialog.Builder alert = new AlertDialog.Builder(context);
+	   alert.SetTitle(titleText);
+	   alert.SetMessage(alertText);
+	   
+	   alert.SetPositiveButton("OK",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e) {
+        ((Java.Lang.Object)alert).Dispose();
+			if (ModalDialogsLock.IsWriteLockHeld) {
+				ModalDialogsLock.ExitWriteLock();
+			}
+    });
+
+        ModalDialogsLock.TryEnterWriteLock ( -1 );
+        alert.Show();
+   }
+	}
+}
