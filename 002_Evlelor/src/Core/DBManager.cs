@@ -420,6 +420,14 @@ namespace Evlelor.Core
 
         public static List<T> GetOjectList<T>(string sql, ReadObjectDelegate<T> readObject)
         {
+            return GetOjectList(sql, new Dictionary<string, object>(), readObject);
+        }
+
+        /// <summary>
+        /// Parameter names in paramsDict must match the placeholders in sql.
+        /// </summary>
+        public static List<T> GetOjectList<T>(string sql, Dictionary<string, object> paramsDict, ReadObjectDelegate<T> readObject)
+        {
             List<T> retList = new List<T>(0);
             var connection = GetConnection();
 
@@ -430,6 +438,9 @@ namespace Evlelor.Core
                     try
                     {
                         command.CommandText = sql;
+                        foreach (var val in paramsDict) {
+                            command.Parameters.AddWithValue(val.Key, val.Value);
+                        }
 
                         using (var reader = command.ExecuteReader())
                         {

@@ -28,7 +28,7 @@ namespace Evlelor.Core
 			    // REST-запрос
 			    pairs = SignValues(pairs, key);
 			}
-            if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.Configuration.Mode.DEVELOPMENT) {
+            if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT) {
 				foreach (string pair in pairs.AllKeys) {
 					Console.WriteLine(pair + " = " + pairs.Get(pair));
                 }
@@ -73,7 +73,7 @@ namespace Evlelor.Core
                 // REST-запрос
                 pairs = SignValues(pairs, key);
             }
-			if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.Configuration.Mode.DEVELOPMENT) {
+			if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT) {
                 foreach (string pair in pairs.AllKeys) {
                     Console.WriteLine(pair + " = " + pairs.Get(pair));
                 }

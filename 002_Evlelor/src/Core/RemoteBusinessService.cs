@@ -296,7 +296,7 @@ namespace Evlelor.Core
 		/// objectId is omitted when null. Enum member names are sent as text ("Facebook", "VK",
 		/// "Application", "News"), so renaming a member changes what the server receives.
 		/// </summary>
-		public static void SocialNetworkShare (SocialNetworkName network, SocialNetworkShareType objectType, int? objectId)
+		public static void SocialNetworkShare (SocialNetworkName network, SocialNetworkShareType objectType, int? objectId = null)
 		{
 			NameValueCollection param = new NameValueCollection ();
 			param.Add ("idClient", ClientService.ClientId.ToString ());
@@ -408,7 +408,7 @@ namespace Evlelor.Core
 		protected static JsonObject ExtractResponse (byte[] response, bool showErrorMessage)
 		{
 			if (response != null) {
-				if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.Configuration.ConfigurationModes.Developement) {
+				if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT) {
 					Console.Out.WriteLine ("response: " + Encoding.UTF8.GetString (response, 0, response.Length));
 				}
 				string result = Encoding.UTF8.GetString (response, 0, response.Length);
@@ -426,7 +426,7 @@ namespace Evlelor.Core
 							EventsHandler.ReachedOnRiseMessage(null, "Действие выполнено", (string)jsonResult["message"]);
 						}
 					} else {
-						if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.Configuration.ConfigurationModes.Developement) {
+						if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT) {
 							Console.WriteLine (jsonResult ["message"].ToString ());
 						}
 						if (showErrorMessage) {

@@ -10,7 +10,7 @@ namespace Evlelor.Core
         /// Balance and position are declared decimal, but ReadUser reads them back as text and
         /// parses them into double.
         /// </summary>
-        public static string createTableQuery = "CREATE TABLE user (idUser integer primary key, login varchar(255), status integer, balance decimal(10,2), posLat decimal(10,6), posLon decimal(10,6)); ";
+        public static string createTableQuery = "CREATE TABLE user (idUser integer primary key, login varchar(255), status integer, balance decimal(10,2), baseLat decimal(10,6), baseLon decimal(10,6)); ";
         
         public UserController()
 		{
