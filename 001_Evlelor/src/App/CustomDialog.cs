@@ -1,7 +1,7 @@
 using System;
 using Android.Content;
 using Android.Widget;
-using Evlelor.Core.Synchronizer;
+using static Evlelor.Core.Synchronizer;
 using Android.App;
 namespace Evlelor.App
 {

@@ -6,7 +6,7 @@ using Android.Views;
 using Android.Widget;
 using Evlelor.Core;
 using Evlelor.Core.PlatformUtilities;
-using Evlelor.Core.Synchronizer;
+using static Evlelor.Core.Synchronizer;
 using Evlelor.Core.Android;
 
 namespace Evlelor.App

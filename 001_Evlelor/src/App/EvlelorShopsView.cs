@@ -2,7 +2,7 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Evlelor.Core.Synchronizer;
+using static Evlelor.Core.Synchronizer;
 using Android.Net;
 using System.Collections.Generic;
 using Android.Locations;

@@ -20,7 +20,6 @@ using Android.Hardware;
 using Evlelor.Core;
 using Evlelor.Core.PlatformUtilities;
 using Evlelor.App.Experemental;
-using ZXing.Mobile;
 using System.IO;
 using Android.Net;
 using Android.Graphics.Drawables;

@@ -30,7 +30,7 @@ namespace Evlelor.Core
         public void SetObjectList(List<T> goodList) 
         {
             objectList = goodList;
-            (context as Android.App.Activity).RunOnUiThread (() => {	
+            (context as global::Android.App.Activity).RunOnUiThread (() => {	
                 NotifyDataSetChanged ();
             });
         }
@@ -43,14 +43,14 @@ namespace Evlelor.Core
             return objectList[position].GetHashCode();
         }
 
-        public override Android.Views.View GetView(
-            int position, Android.Views.View convertView, ViewGroup parent)
+        public override global::Android.Views.View GetView(
+            int position, global::Android.Views.View convertView, ViewGroup parent)
         {
             View view = null;
             // Inflates only when the list offers no view to recycle; recycled views are refilled
             // by SetObject.
             if (convertView == null) {
-                view = (context as Android.App.Activity).LayoutInflater.Inflate(cellViewResourceLayout, parent, false);
+                view = (context as global::Android.App.Activity).LayoutInflater.Inflate(cellViewResourceLayout, parent, false);
             }
             else {
                 view = convertView;
@@ -86,6 +86,6 @@ namespace Evlelor.Core
             
         #endregion
 
-        public abstract void SetObject(Android.Views.View view, T obj);
+        public abstract void SetObject(global::Android.Views.View view, T obj);
     }
 }

@@ -1,0 +1,99 @@
+// Stand-in of Xamarin.Android's Java bindings (Java.Lang, Java.IO, Java.Net) and Android.Runtime:
+// plain .NET objects, no Java VM behind them.
+using System;
+
+namespace Android.Runtime
+{
+	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+
+	/// <summary>
+	/// Names the app's generated Resource class, so the platform finds ids by name.
+	/// </summary>
+	[AttributeUsage (AttributeTargets.Assembly)]
+	public class ResourceDesignerAttribute : Attribute
+	{
+		public ResourceDesignerAttribute (string fullName) { FullName = fullName; }
+		public string FullName { get; }
+		public bool IsApplication { get; set; }
+	}
+
+	[AttributeUsage (AttributeTargets.All)]
+	public class RegisterAttribute : Attribute
+	{
+		public RegisterAttribute (string name) { }
+	}
+}
+
+namespace Java.Lang
+{
+	public class Object : IDisposable
+	{
+		public Object () { }
+		public Object (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
+		public IntPtr Handle { get { return IntPtr.Zero; } }
+		public void Dispose () { Dispose (true); }
+		protected virtual void Dispose (bool disposing) { }
+		public static implicit operator Object (string value) { return new JavaString (value); }
+	}
+
+	public class JavaString : Object
+	{
+		readonly string value;
+		public JavaString (string value) { this.value = value; }
+		public override string ToString () { return value; }
+	}
+
+	public class Throwable : System.Exception
+	{
+		public Throwable () { }
+		public Throwable (string message) : base (message) { }
+	}
+
+	public class Exception : Throwable
+	{
+		public Exception () { }
+		public Exception (string message) : base (message) { }
+	}
+
+	public class RuntimeException : Exception
+	{
+		public RuntimeException () { }
+		public RuntimeException (string message) : base (message) { }
+	}
+
+	public class UnsupportedOperationException : RuntimeException { }
+
+	public interface IRunnable { void Run (); }
+
+	public class Runnable : Object, IRunnable
+	{
+		readonly Action action;
+		public Runnable (Action action) { this.action = action; }
+		public void Run () { action (); }
+	}
+}
+
+namespace Java.IO
+{
+	public class IOException : Java.Lang.Exception
+	{
+		public IOException () { }
+		public IOException (string message) : base (message) { }
+	}
+
+	public class File : Java.Lang.Object
+	{
+		public File (string path) { AbsolutePath = path; }
+		public string AbsolutePath { get; }
+		public string Path { get { return AbsolutePath; } }
+		public bool Exists () { return System.IO.File.Exists (AbsolutePath) || System.IO.Directory.Exists (AbsolutePath); }
+	}
+}
+
+namespace Java.Net
+{
+	public class URLEncoder
+	{
+		public static string Encode (string value, string charset) { return Uri.EscapeDataString (value ?? "").Replace ("%20", "+"); }
+	}
+}
