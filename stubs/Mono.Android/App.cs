@@ -334,6 +334,24 @@ namespace Android.App
 			Platform.Finished (this);
 		}
 
+		public void AddContentView (View view, ViewGroup.LayoutParams layoutParams)
+		{
+			if (content is ViewGroup group) {
+				group.AddView (view, layoutParams);
+			} else {
+				FrameLayoutRoot root = new FrameLayoutRoot (this);
+				if (content != null) {
+					root.AddView (content);
+				}
+				root.AddView (view, layoutParams);
+				SetContentView (root);
+			}
+		}
+
+		class FrameLayoutRoot : Android.Widget.FrameLayout { public FrameLayoutRoot (Context context) : base (context) { } }
+
+		public void OverridePendingTransition (int enterAnim, int exitAnim) { }
+
 		public void StartActivityForResult (Intent intent, int requestCode) { StartActivity (intent); }
 		public void SetResult (Result result) { }
 	}
@@ -371,6 +389,11 @@ namespace Android.App
 
 		public void Cancel () { Dismiss (); }
 		public void SetTitle (string title) { Title = title; }
+		public View ContentView { get; internal set; }
+		public void SetContentView (int layoutResId) { ContentView = new LayoutInflater (Platform.CurrentActivity).Inflate (layoutResId, null); }
+		public void SetContentView (View view) { ContentView = view; }
+		public View FindViewById (int id) { return ContentView == null ? null : ContentView.FindViewById (id); }
+		public T FindViewById<T> (int id) where T : View { return (T)FindViewById (id); }
 		public void SetCancelable (bool cancelable) { }
 		public void SetCanceledOnTouchOutside (bool cancel) { }
 	}
@@ -408,7 +431,7 @@ namespace Android.App
 			}
 		}
 
-		public class Builder
+		public class Builder : Java.Lang.Object
 		{
 			readonly AlertDialog dialog;
 			public Builder (Context context) { dialog = new AlertDialog (context); }
@@ -434,7 +457,7 @@ namespace Android.App
 			public Builder SetItems (string[] items, EventHandler<DialogClickEventArgs> handler) { return SetSingleChoiceItems (items, -1, handler); }
 			public AlertDialog Create () { return dialog; }
 			public AlertDialog Show () { dialog.Show (); return dialog; }
-			public void Dispose () { }
+			public Builder SetView (View view) { dialog.ContentView = view; return this; }
 		}
 	}
 

@@ -87,6 +87,22 @@ namespace Java.IO
 		public string AbsolutePath { get; }
 		public string Path { get { return AbsolutePath; } }
 		public bool Exists () { return System.IO.File.Exists (AbsolutePath) || System.IO.Directory.Exists (AbsolutePath); }
+		public bool CreateNewFile ()
+		{
+			if (Exists ()) {
+				return false;
+			}
+			System.IO.File.WriteAllBytes (AbsolutePath, new byte[0]);
+			return true;
+		}
+	}
+
+	public class FileOutputStream : Java.Lang.Object
+	{
+		readonly System.IO.FileStream stream;
+		public FileOutputStream (File file) { stream = System.IO.File.Create (file.AbsolutePath); }
+		public void Write (byte[] data) { stream.Write (data, 0, data.Length); }
+		public void Close () { stream.Dispose (); }
 	}
 }
 
@@ -95,5 +111,16 @@ namespace Java.Net
 	public class URLEncoder
 	{
 		public static string Encode (string value, string charset) { return Uri.EscapeDataString (value ?? "").Replace ("%20", "+"); }
+	}
+}
+
+namespace Android.Runtime
+{
+	public static class ResourceIdManager
+	{
+		/// <summary>
+		/// Library resources would be renumbered here; the app has none.
+		/// </summary>
+		public static void UpdateIdValues () { }
 	}
 }

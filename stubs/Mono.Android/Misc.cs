@@ -105,6 +105,18 @@ namespace Android.Text
 		public IEnumerable<char> Text { get; }
 	}
 
+	public class TextPaint : Android.Graphics.Paint
+	{
+		public int[] DrawableState { get; set; }
+	}
+
+	public class Layout : Java.Lang.Object
+	{
+		readonly string text;
+		public Layout (string text) { this.text = text; }
+		public void Draw (Android.Graphics.Canvas canvas) { canvas.DrawText (text, 0, 0, null); }
+	}
+
 	public static class Html
 	{
 		public static string FromHtml (string source) { return System.Text.RegularExpressions.Regex.Replace (source ?? "", "<[^>]*>", ""); }
@@ -300,4 +312,19 @@ namespace Android.Media
 namespace Android.Hardware
 {
 	public class SensorManager : Java.Lang.Object { }
+}
+
+namespace Android
+{
+	/// <summary>
+	/// The platform's own resources that the app names.
+	/// </summary>
+	public static class Resource
+	{
+		public static class Animation
+		{
+			public const int FadeIn = 17432576;
+			public const int FadeOut = 17432577;
+		}
+	}
 }

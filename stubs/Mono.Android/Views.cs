@@ -191,6 +191,9 @@ namespace Android.Views
 		public void SetPadding (int left, int top, int right, int bottom) { }
 		public void SetOnTouchListener (IOnTouchListener listener) { }
 		public void SetMinimumHeight (int h) { }
+		public bool WillNotDraw { get; private set; }
+		public void SetWillNotDraw (bool willNotDraw) { WillNotDraw = willNotDraw; }
+		public int[] GetDrawableState () { return new int[0]; }
 		public void SetMinimumWidth (int w) { }
 		public void ScrollTo (int x, int y) { ScrollX = x; ScrollY = y; }
 		public void ScrollBy (int x, int y) { ScrollX += x; ScrollY += y; }

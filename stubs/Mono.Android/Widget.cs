@@ -28,6 +28,10 @@ namespace Android.Widget
 			}
 		}
 		protected virtual void OnTextSet () { }
+		public Android.Text.TextPaint Paint { get; } = new Android.Text.TextPaint ();
+		public Android.Text.Layout Layout { get { return new Android.Text.Layout (Text); } }
+		public int CompoundPaddingLeft { get { return 0; } }
+		public int ExtendedPaddingTop { get { return 0; } }
 		public float TextSize { get; private set; } = 14;
 		public Android.Graphics.Typeface Typeface { get; set; }
 		public Android.Text.InputTypes InputType { get; set; }
@@ -201,6 +205,7 @@ namespace Android.Widget
 		public HorizontalScrollView (Context context) : base (context) { }
 		public HorizontalScrollView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public HorizontalScrollView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
+		public HorizontalScrollView (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base (Platform.CurrentActivity) { }
 		public bool HorizontalScrollBarEnabled { get; set; }
 		public void SmoothScrollTo (int x, int y) { ScrollTo (x, y); }
 	}
@@ -337,6 +342,7 @@ namespace Android.Webkit
 	{
 		public bool JavaScriptEnabled { get; set; }
 		public bool BuiltInZoomControls { get; set; }
+		public bool PluginsEnabled { get; set; }
 		public bool LoadWithOverviewMode { get; set; }
 		public bool UseWideViewPort { get; set; }
 		public string DefaultTextEncodingName { get; set; }

@@ -146,7 +146,7 @@ namespace Evlelor.App
 			getCouponButton.Click += (object sender, EventArgs e) => {
 				// The barcode opens only once registration status is FINISHED; every other status
 				// gets the dialog.
-				if (ClientService.ClientRegStatus == ClientRegStatus.FINISHED)
+				if (ClientService.ClientRegStatus == ClientRegStatus.REGISTERED)
 				{
 					// инициализируем баркод вьюху
 					var barcodeController = new BarcodeView(Context);

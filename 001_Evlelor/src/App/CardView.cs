@@ -114,7 +114,7 @@ namespace Evlelor.App
 			button_ShowBarcode.Click += (sender, e) => {
 				// The barcode for earning points is offered only to registered clients. Everyone
 				// else gets a dialog asking them to finish card recovery.
-				if (ClientService.ClientRegStatus == ClientRegStatus.Regestrated){
+				if (ClientService.ClientRegStatus == ClientRegStatus.REGISTERED){
 					BarcodeView barcodeView = new BarcodeView(Context);
 					barcodeView.CurrentOperationType = BarcodeView.OperationType.SALE;
 					barcodeView.Info = "Для получения баллов предъявите менеджеру";
@@ -149,7 +149,7 @@ namespace Evlelor.App
 		/// </summary>
 		public void SetClientFeild (ClientFields field, string value)
 		{
-			if (field == ClientFields.PHONE) {
+			if (field == ClientFields.NUMBER) {
 				((Activity)PlatformUtility.context).RunOnUiThread (() => SetClientNumber(value)); 
 			} else if (field == ClientFields.NAME) {
 				((Activity)PlatformUtility.context).RunOnUiThread (() => SetClientName(value));

@@ -98,11 +98,11 @@ namespace Evlelor.App
 			};
 											
 			confirmSMS.Click += delegate {
-				if ( ClientService.ClientRegStatus == ClientRegStatus.Recovery ) {
+				if ( ClientService.ClientRegStatus == ClientRegStatus.CARD_CONFIRMATION ) {
 					RemoteBusinessService.ConfirmRecoverySMS(smsText.Text, phoneNumber,
 					delegate(JsonObject result) {
 						if(result != null && (string)result["status"] == "ok") {
-							ClientService.ClientRegStatus = ClientRegStatus.Confirmed;
+							ClientService.ClientRegStatus = ClientRegStatus.REGISTERED;
 							(PlatformUtility.context as Android.App.Activity).RunOnUiThread( () => {
 								CustomDialog.ShowAlrert ( Context,  "Поздравляем!", "Ваша карта была успешно восстановлена!");
 								telBlockFirstLabel.Text = "Подтвердите свой номер телефона, чтобы легко управлять бонусной картой и получите дополнительные баллы!";
@@ -149,7 +149,7 @@ namespace Evlelor.App
 			};
 			confirmPhone.Click += delegate {
 				if ( CoreUtility.PhoneNumberIsValid( telText.Text ) ) {
-					if ( ClientService.ClientRegStatus == ClientRegStatus.Recovery ) {
+					if ( ClientService.ClientRegStatus == ClientRegStatus.CARD_CONFIRMATION ) {
 						RemoteBusinessService.RequestRecoverySMS (phoneNumber,
 						delegate(JsonObject result) {
 							if(result != null && (string)result["status"] == "ok") {
@@ -183,7 +183,7 @@ namespace Evlelor.App
 		
 		private void ShowMyView(object sender, EventArgs e)
 		{
-			if (ClientService.ClientRegStatus == ClientRegStatus.Recovery) {
+			if (ClientService.ClientRegStatus == ClientRegStatus.CARD_CONFIRMATION) {
 				telBlockFirstLabel.Text = "Введите свой номер телефона, чтобы восстановить свою бонусную карту!";
 				smsBlockLabel.Text = "Для восстановления карты введите код из SMS";
 			} else {

@@ -11,7 +11,7 @@ namespace Evlelor.App
 		{
 		}
 		
-		public static void ShowDialog (Context context, String titleText, String messageText, bool showCanel, Action okAction, Action cancelAction) 
+		public static void ShowDialog (Context context, String titleText, String messageText, bool showCanel, Action okAction = null, Action cancelAction = null) 
 		{
 	   AlertDialog.Builder alert = new AlertDialog.Builder(context);
 	   alert.SetTitle(titleText);

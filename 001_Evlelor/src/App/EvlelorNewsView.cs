@@ -233,7 +233,7 @@ namespace Evlelor.App
 							// The share is reported to the backend only after PostOnWall is called
 							// while logged in. A login that does not end logged in posts and
 							// reports nothing.
-							RemoteBusinessService.SocialNetworkShare(RemoteBusinessService.SocialNetworkName.VK, RemoteBusinessService.SocialNetworkShareType.NEWS, news.Id);
+							RemoteBusinessService.SocialNetworkShare(RemoteBusinessService.SocialNetworkName.VK, RemoteBusinessService.SocialNetworkShareType.News, news.Id);
 							okAlert(socNet);
 						}
 						else
@@ -242,7 +242,7 @@ namespace Evlelor.App
 								if (VKOAuth2.Instance.IsLogined (Context)) 
 								{
 									VKOAuth2.Instance.PostOnWall (news.Name, string.Empty, news.PictureListURL, news.Body, appLink, Context);
-									RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.VK, RemoteBusinessService.SocialNetworkShareType.NEWS, news.Id);
+									RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.VK, RemoteBusinessService.SocialNetworkShareType.News, news.Id);
 									okAlert(socNet);
 								}
 							});
@@ -263,13 +263,13 @@ namespace Evlelor.App
 					.SetPositiveButton ("Поделиться", delegate {
 						if (FacebookOAuth2.Instance.IsLogined (Context)) {
 							FacebookOAuth2.Instance.PostOnWall (news.Name, string.Empty, news.PictureListURL, news.Body, appLink, Context);
-							RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.FACEBOOK, RemoteBusinessService.SocialNetworkShareType.NEWS, news.Id);
+							RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.Facebook, RemoteBusinessService.SocialNetworkShareType.News, news.Id);
 							okAlert (socNet);
 						} else {
 							FacebookOAuth2.Instance.Login (Context, s => {
 								if (FacebookOAuth2.Instance.IsLogined (Context)) {
 									FacebookOAuth2.Instance.PostOnWall (news.Name, string.Empty, news.PictureListURL, news.Body, appLink, Context);
-									RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.FACEBOOK, RemoteBusinessService.SocialNetworkShareType.NEWS, news.Id);
+									RemoteBusinessService.SocialNetworkShare (RemoteBusinessService.SocialNetworkName.Facebook, RemoteBusinessService.SocialNetworkShareType.News, news.Id);
 									okAlert (socNet);
 								}
 							});

@@ -409,7 +409,7 @@ namespace Evlelor.App
                             Console.WriteLine("result is = " + result);
                             if (result)
                             {
-                                var firstPresent = ActionController.GetAction(Evlelor.Core.Action.SpecialType.FirstBirthday);
+                                var firstPresent = ActionController.GetAction(Evlelor.Core.Action.SpecialType.first_present);
                                 Console.WriteLine("first present is = " + firstPresent);
                                 if (firstPresent != null && ActionController.GetActionUsageCount(firstPresent.IdAction) == 0) {
                                     var firstPresentView = new ActionDetailsView(firstPresent);
@@ -505,7 +505,7 @@ namespace Evlelor.App
 			if (!withSplash) {
                 // A user returning while waiting for the SMS code needs fresh client info to see
                 // whether confirmation happened.
-                if (ClientService.ClientRegStatus == ClientRegStatus.ResponseReceived && 
+                if (ClientService.ClientRegStatus == ClientRegStatus.CARD_CONFIRMATION && 
                     currentWorkView is RegistrationView && 
                     (currentWorkView as RegistrationView).CurrentBlock == RegistrationView.Block.ConfirmSMS) {
 					ClientService.GetClientInfoFromServer();
@@ -556,7 +556,7 @@ namespace Evlelor.App
                         bw.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs args) {
                             // No interview is offered while registration is pending or the
                             // registration form is due on start.
-                            if (ClientService.ClientRegStatus == ClientRegStatus.ResponseReceived) {
+                            if (ClientService.ClientRegStatus == ClientRegStatus.CARD_CONFIRMATION) {
                                 return;
                             }
                             if (!ClientService.ShouldRegisterClient() && ClientService.ShouldShowRegistrationForm && ClientService.ShowRegistrationOnApplicationStart) {

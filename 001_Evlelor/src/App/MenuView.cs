@@ -73,7 +73,7 @@ namespace Evlelor.App
 
 			/* From Menu */
 			view.FindViewById<Button> (Resource.Id.menu_item_barcode).Click += (sender, e) => {
-				if (ClientService.ClientRegStatus == ClientRegStatus.Regestrated){
+				if (ClientService.ClientRegStatus == ClientRegStatus.REGISTERED){
 					BarcodeView barcodeView = new BarcodeView(Context);
 					barcodeView.CurrentOperationType = BarcodeView.OperationType.SALE;
 					barcodeView.Info = "Для получения баллов предъявите менеджеру";

@@ -146,7 +146,7 @@ namespace Evlelor.App
 			{
 				// A redemption code is issued only when registration is complete; otherwise a
 				// dialog asks the user to finish card recovery.
-				if (ClientService.ClientRegStatus == ClientRegStatus.COMPLETE)
+				if (ClientService.ClientRegStatus == ClientRegStatus.REGISTERED)
 				{
                     // Initialize is called only after the type, id and info are set, because it
                     // builds the QR content from them.

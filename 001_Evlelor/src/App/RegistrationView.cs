@@ -136,7 +136,7 @@ namespace Evlelor.App
 			// The coupon step is the last one of new registration, so all collected fields are
 			// sent together and the status is marked complete before leaving.
 			couponNextButton.Click += (object sender, EventArgs e) => {
-				ClientService.ClientRegStatus = ClientRegStatus.Complete;
+				ClientService.ClientRegStatus = ClientRegStatus.REGISTERED;
 				RemoteBusinessService.UpdateClientName(nameText.Text);
 				RemoteBusinessService.UpdateClientPhone(phoneNumber);
 				RemoteBusinessService.UpdateClientBirthdate(dateTime.DateTime);
@@ -337,7 +337,7 @@ namespace Evlelor.App
 					// Status "ok" means the number is already registered, which leads to the card
 					// recovery flow instead of a new registration.
 					if (obj != null && (string)obj ["status"] == "ok") {
-						ClientService.ClientRegStatus = ClientRegStatus.WaitForRecovery;
+						ClientService.ClientRegStatus = ClientRegStatus.CARD_CONFIRMATION;
 						(Context as Activity).RunOnUiThread (() => {
 							CustomDialog.ShowDialog(Context, string.Empty, "Такой номер уже существует. Хотите восстановить карту?", false, () => {
 								RemoteBusinessService.RequestRecoverySMS(phoneNumber, (JsonObject result) => {
@@ -398,7 +398,7 @@ namespace Evlelor.App
 									MenuView.GoTo(CardView.Instance);
 								}
 								HideKeyboard();
-								ClientService.ClientRegStatus = ClientRegStatus.WaitForRecovery;
+								ClientService.ClientRegStatus = ClientRegStatus.CARD_CONFIRMATION;
 							});
 						});
 					});
@@ -414,7 +414,7 @@ namespace Evlelor.App
 					if (obj != null && (string)obj ["status"] == "ok") {
 						ClientService.GetClientInfoFromServer();
 						(Context as Activity).RunOnUiThread (() => {
-							ClientService.ClientRegStatus = ClientRegStatus.Complete;
+							ClientService.ClientRegStatus = ClientRegStatus.REGISTERED;
 							CustomDialog.ShowDialog(Context, "Поздравляем!", "Ваша карта была успешно восстановлена!", false, () => {
 								// Numeric fields are turned into text and parsed, which accepts
 								// both numbers and numeric strings from the server; a missing
@@ -458,7 +458,7 @@ namespace Evlelor.App
 					}
 					else {
 						(Context as Activity).RunOnUiThread (() => {
-							ClientService.ClientRegStatus = ClientRegStatus.WaitForRecovery;
+							ClientService.ClientRegStatus = ClientRegStatus.CARD_CONFIRMATION;
 							CustomDialog.ShowDialog(Context, string.Empty, "SMS код введен неверно. В дальнейшем карту можно восстановить на экране подтверждения телефона", false, () => {
 								(Context as Activity).RunOnUiThread (() => {
 									if (AfterFinishRegistration != null) {

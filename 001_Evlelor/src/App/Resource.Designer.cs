@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("Evlelor.App.Resource", IsApplication=true)]
 
 namespace Evlelor.App
 {
@@ -311,6 +312,21 @@ namespace Evlelor.App
 			// aapt resource value: 0x7f020051
 			public const int splash = 2130837585;
 
+			// aapt resource value: 0x7f020052
+			public const int GCM_icon = 2130837586;
+			
+			// aapt resource value: 0x7f020053
+			public const int bg__card__status__1 = 2130837587;
+			
+			// aapt resource value: 0x7f020054
+			public const int bg__card__status__2 = 2130837588;
+			
+			// aapt resource value: 0x7f020055
+			public const int bg__card__status__3 = 2130837589;
+			
+			// aapt resource value: 0x7f020056
+			public const int statup_screen = 2130837590;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -683,6 +699,324 @@ namespace Evlelor.App
 			// aapt resource value: 0x7f08001d
 			public const int webView = 2131230749;
 
+			// aapt resource value: 0x7f080078
+			public const int ContentView = 2131230840;
+			
+			// aapt resource value: 0x7f080079
+			public const int FacebookButton = 2131230841;
+			
+			// aapt resource value: 0x7f08007a
+			public const int Logo = 2131230842;
+			
+			// aapt resource value: 0x7f08007b
+			public const int MenuContainer = 2131230843;
+			
+			// aapt resource value: 0x7f08007c
+			public const int ShareContainer = 2131230844;
+			
+			// aapt resource value: 0x7f08007d
+			public const int VKButton = 2131230845;
+			
+			// aapt resource value: 0x7f08007e
+			public const int actionDateContainer = 2131230846;
+			
+			// aapt resource value: 0x7f08007f
+			public const int actionDateText = 2131230847;
+			
+			// aapt resource value: 0x7f080080
+			public const int actionImageBackground = 2131230848;
+			
+			// aapt resource value: 0x7f080081
+			public const int actionListView = 2131230849;
+			
+			// aapt resource value: 0x7f080082
+			public const int actionTitle = 2131230850;
+			
+			// aapt resource value: 0x7f080083
+			public const int barcodeBackButton = 2131230851;
+			
+			// aapt resource value: 0x7f080084
+			public const int barcodeQR = 2131230852;
+			
+			// aapt resource value: 0x7f080085
+			public const int barcodeText = 2131230853;
+			
+			// aapt resource value: 0x7f080086
+			public const int button_ShowHide = 2131230854;
+			
+			// aapt resource value: 0x7f080087
+			public const int cardView_button_ShowBarcode = 2131230855;
+			
+			// aapt resource value: 0x7f080088
+			public const int cardView_button_ShowPresentList = 2131230856;
+			
+			// aapt resource value: 0x7f080089
+			public const int cardView_clientBalance = 2131230857;
+			
+			// aapt resource value: 0x7f08008a
+			public const int cardView_clientName = 2131230858;
+			
+			// aapt resource value: 0x7f08008b
+			public const int cardView_clientNumber = 2131230859;
+			
+			// aapt resource value: 0x7f08008c
+			public const int confirm_sms_sms_block_label = 2131230860;
+			
+			// aapt resource value: 0x7f08008d
+			public const int confirm_sms_sms_button = 2131230861;
+			
+			// aapt resource value: 0x7f08008e
+			public const int confirm_sms_sms_text = 2131230862;
+			
+			// aapt resource value: 0x7f08008f
+			public const int confirm_sms_tel_block_first_label = 2131230863;
+			
+			// aapt resource value: 0x7f080090
+			public const int confirm_sms_tel_block_second_label = 2131230864;
+			
+			// aapt resource value: 0x7f080091
+			public const int confirm_sms_tel_button = 2131230865;
+			
+			// aapt resource value: 0x7f080092
+			public const int confirm_sms_tel_text = 2131230866;
+			
+			// aapt resource value: 0x7f080093
+			public const int congratulationTextLine1 = 2131230867;
+			
+			// aapt resource value: 0x7f080094
+			public const int congratulationTextLine2 = 2131230868;
+			
+			// aapt resource value: 0x7f080095
+			public const int couponNextButton = 2131230869;
+			
+			// aapt resource value: 0x7f080096
+			public const int dataNextButton = 2131230870;
+			
+			// aapt resource value: 0x7f080097
+			public const int datePickerHolder = 2131230871;
+			
+			// aapt resource value: 0x7f080098
+			public const int dateTime = 2131230872;
+			
+			// aapt resource value: 0x7f080099
+			public const int dayText = 2131230873;
+			
+			// aapt resource value: 0x7f08009a
+			public const int descriptionText = 2131230874;
+			
+			// aapt resource value: 0x7f08009b
+			public const int getCouponButton = 2131230875;
+			
+			// aapt resource value: 0x7f08009c
+			public const int helloText1 = 2131230876;
+			
+			// aapt resource value: 0x7f08009d
+			public const int helloText2 = 2131230877;
+			
+			// aapt resource value: 0x7f08009e
+			public const int helloTextLine21 = 2131230878;
+			
+			// aapt resource value: 0x7f08009f
+			public const int helloTextLine22 = 2131230879;
+			
+			// aapt resource value: 0x7f0800a0
+			public const int image = 2131230880;
+			
+			// aapt resource value: 0x7f0800a1
+			public const int imageView1 = 2131230881;
+			
+			// aapt resource value: 0x7f0800a2
+			public const int infoWebView = 2131230882;
+			
+			// aapt resource value: 0x7f0800a3
+			public const int itemsListView = 2131230883;
+			
+			// aapt resource value: 0x7f0800a4
+			public const int layoutActionItem = 2131230884;
+			
+			// aapt resource value: 0x7f0800a5
+			public const int menu_item_action_list = 2131230885;
+			
+			// aapt resource value: 0x7f0800a6
+			public const int menu_item_barcode = 2131230886;
+			
+			// aapt resource value: 0x7f0800a7
+			public const int menu_item_callback = 2131230887;
+			
+			// aapt resource value: 0x7f0800a8
+			public const int menu_item_client__clientNumber = 2131230888;
+			
+			// aapt resource value: 0x7f0800a9
+			public const int menu_item_client_balance = 2131230889;
+			
+			// aapt resource value: 0x7f0800aa
+			public const int menu_item_client_name = 2131230890;
+			
+			// aapt resource value: 0x7f0800ab
+			public const int menu_item_founded_merchant_list = 2131230891;
+			
+			// aapt resource value: 0x7f0800ac
+			public const int menu_item_info = 2131230892;
+			
+			// aapt resource value: 0x7f0800ad
+			public const int menu_item_news_list = 2131230893;
+			
+			// aapt resource value: 0x7f0800ae
+			public const int menu_item_present_list = 2131230894;
+			
+			// aapt resource value: 0x7f0800af
+			public const int menu_item_restore_card = 2131230895;
+			
+			// aapt resource value: 0x7f0800b0
+			public const int menu_item_share_list = 2131230896;
+			
+			// aapt resource value: 0x7f0800b1
+			public const int menu_main = 2131230897;
+			
+			// aapt resource value: 0x7f0800b2
+			public const int menu_top = 2131230898;
+			
+			// aapt resource value: 0x7f0800b3
+			public const int menucontrol = 2131230899;
+			
+			// aapt resource value: 0x7f0800b4
+			public const int nameNextButton = 2131230900;
+			
+			// aapt resource value: 0x7f0800b5
+			public const int nd_back = 2131230901;
+			
+			// aapt resource value: 0x7f0800b6
+			public const int nd_date = 2131230902;
+			
+			// aapt resource value: 0x7f0800b7
+			public const int nd_dayOfWeek = 2131230903;
+			
+			// aapt resource value: 0x7f0800b8
+			public const int nd_facebook = 2131230904;
+			
+			// aapt resource value: 0x7f0800b9
+			public const int nd_image = 2131230905;
+			
+			// aapt resource value: 0x7f0800ba
+			public const int nd_newsDetails = 2131230906;
+			
+			// aapt resource value: 0x7f0800bb
+			public const int nd_text = 2131230907;
+			
+			// aapt resource value: 0x7f0800bc
+			public const int nd_title = 2131230908;
+			
+			// aapt resource value: 0x7f0800bd
+			public const int nd_vk = 2131230909;
+			
+			// aapt resource value: 0x7f0800be
+			public const int newsDateText = 2131230910;
+			
+			// aapt resource value: 0x7f0800bf
+			public const int newsDateWrapper = 2131230911;
+			
+			// aapt resource value: 0x7f0800c0
+			public const int phoneLabel = 2131230912;
+			
+			// aapt resource value: 0x7f0800c1
+			public const int phoneNextButton = 2131230913;
+			
+			// aapt resource value: 0x7f0800c2
+			public const int pointsView_backButton = 2131230914;
+			
+			// aapt resource value: 0x7f0800c3
+			public const int pointsView_mainViewGroup = 2131230915;
+			
+			// aapt resource value: 0x7f0800c4
+			public const int pointsView_pointsText = 2131230916;
+			
+			// aapt resource value: 0x7f0800c5
+			public const int pointsView_textView = 2131230917;
+			
+			// aapt resource value: 0x7f0800c6
+			public const int positionContainer = 2131230918;
+			
+			// aapt resource value: 0x7f0800c7
+			public const int presentBackButton = 2131230919;
+			
+			// aapt resource value: 0x7f0800c8
+			public const int presentBackgroundLayout = 2131230920;
+			
+			// aapt resource value: 0x7f0800c9
+			public const int presentBalance = 2131230921;
+			
+			// aapt resource value: 0x7f0800ca
+			public const int presentBalanceContainer = 2131230922;
+			
+			// aapt resource value: 0x7f0800cb
+			public const int presentDate = 2131230923;
+			
+			// aapt resource value: 0x7f0800cc
+			public const int presentImageBackground = 2131230924;
+			
+			// aapt resource value: 0x7f0800cd
+			public const int presentInsufficientBalance = 2131230925;
+			
+			// aapt resource value: 0x7f0800ce
+			public const int presentTitle = 2131230926;
+			
+			// aapt resource value: 0x7f0800cf
+			public const int present_list = 2131230927;
+			
+			// aapt resource value: 0x7f0800d0
+			public const int promotionTextLine1 = 2131230928;
+			
+			// aapt resource value: 0x7f0800d1
+			public const int promotionTextLine2 = 2131230929;
+			
+			// aapt resource value: 0x7f0800d2
+			public const int receivePresent = 2131230930;
+			
+			// aapt resource value: 0x7f0800d3
+			public const int sd_image = 2131230931;
+			
+			// aapt resource value: 0x7f0800d4
+			public const int sd_location = 2131230932;
+			
+			// aapt resource value: 0x7f0800d5
+			public const int sd_phone = 2131230933;
+			
+			// aapt resource value: 0x7f0800d6
+			public const int sdt_text = 2131230934;
+			
+			// aapt resource value: 0x7f0800d7
+			public const int sdt_title = 2131230935;
+			
+			// aapt resource value: 0x7f0800d8
+			public const int sentenceText = 2131230936;
+			
+			// aapt resource value: 0x7f0800d9
+			public const int shopDescription = 2131230937;
+			
+			// aapt resource value: 0x7f0800da
+			public const int shopDetails_distance = 2131230938;
+			
+			// aapt resource value: 0x7f0800db
+			public const int shopRow_cover = 2131230939;
+			
+			// aapt resource value: 0x7f0800dc
+			public const int smsNextButton = 2131230940;
+			
+			// aapt resource value: 0x7f0800dd
+			public const int smsTextLine1 = 2131230941;
+			
+			// aapt resource value: 0x7f0800de
+			public const int smsTextLine2 = 2131230942;
+			
+			// aapt resource value: 0x7f0800df
+			public const int sr_bg = 2131230943;
+			
+			// aapt resource value: 0x7f0800e0
+			public const int telephoneText = 2131230944;
+			
+			// aapt resource value: 0x7f0800e1
+			public const int titleText = 2131230945;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -785,6 +1119,66 @@ namespace Evlelor.App
 			// aapt resource value: 0x7f03001d
 			public const int SpinnerDropdownItemSort = 2130903069;
 
+			// aapt resource value: 0x7f03001e
+			public const int CellActionDetails = 2130903070;
+			
+			// aapt resource value: 0x7f03001f
+			public const int CellNews = 2130903071;
+			
+			// aapt resource value: 0x7f030020
+			public const int ConfirmSMS = 2130903072;
+			
+			// aapt resource value: 0x7f030021
+			public const int EvlelorNewsView = 2130903073;
+			
+			// aapt resource value: 0x7f030022
+			public const int EvlelorShopListView = 2130903074;
+			
+			// aapt resource value: 0x7f030023
+			public const int RankingDialog = 2130903075;
+			
+			// aapt resource value: 0x7f030024
+			public const int ShareDialogTemplate = 2130903076;
+			
+			// aapt resource value: 0x7f030025
+			public const int ShopsRow = 2130903077;
+			
+			// aapt resource value: 0x7f030026
+			public const int ViewInfoView = 2130903078;
+			
+			// aapt resource value: 0x7f030027
+			public const int WebView = 2130903079;
+			
+			// aapt resource value: 0x7f030028
+			public const int default_main = 2130903080;
+			
+			// aapt resource value: 0x7f030029
+			public const int item_action_list = 2130903081;
+			
+			// aapt resource value: 0x7f03002a
+			public const int item_barcode = 2130903082;
+			
+			// aapt resource value: 0x7f03002b
+			public const int item_present = 2130903083;
+			
+			// aapt resource value: 0x7f03002c
+			public const int item_present_list = 2130903084;
+			
+			// aapt resource value: 0x7f03002d
+			public const int list__presents = 2130903085;
+			
+			// aapt resource value: 0x7f03002e
+			public const int registration_layout_phone = 2130903086;
+			
+			// aapt resource value: 0x7f03002f
+			public const int view__card = 2130903087;
+			
+			// aapt resource value: 0x7f030030
+			public const int view__menu = 2130903088;
+			
+			// aapt resource value: 0x7f030031
+			public const int view_action_list = 2130903089;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -51,7 +51,7 @@ namespace Evlelor.App
 			InitByScreenSize(activity);
 		}
 
-		public static int Get(int? original, Orientatation oreintation)
+		public static int Get(int? original, Orientatation oreintation = Orientatation.WIDTH)
 		{
 			return Get (original, 1, oreintation);
 		}

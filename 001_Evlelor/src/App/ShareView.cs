@@ -124,7 +124,7 @@ namespace Evlelor.App
 					
 					// отправить данные на сервер о публикации
 					RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.VK;
-					RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.wall_post;
+					RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.Application;
 					
 					// The server is told about the share without waiting for the result of the
 					// wall request.
@@ -141,7 +141,7 @@ namespace Evlelor.App
 							
 							// отправить данные на сервер о публикации
 							RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.VK;
-							RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.wall_post;
+							RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.Application;
 							
 							RemoteBusinessService.SocialNetworkShare(socNetName, shareType);
 							okAlert("ВКонтакте");
@@ -184,8 +184,8 @@ namespace Evlelor.App
 					FacebookOAuth2.Instance.PostOnWall(ShareTextTextView.Text + addText, string.Empty, string.Empty, string.Empty, appLink, Context);
 					
 					// отправить данные на сервер о публикации
-					RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.FB;
-					RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.wall_post;
+					RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.Facebook;
+					RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.Application;
 					
 					RemoteBusinessService.SocialNetworkShare(socNetName, shareType);
 				}
@@ -197,8 +197,8 @@ namespace Evlelor.App
 							FacebookOAuth2.Instance.PostOnWall(ShareTextTextView.Text + addText, string.Empty, string.Empty, string.Empty, appLink, Context);
 							
 							// отправить данные на сервер о публикации
-							RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.FB;
-							RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.wall_post;
+							RemoteBusinessService.SocialNetworkName socNetName = RemoteBusinessService.SocialNetworkName.Facebook;
+							RemoteBusinessService.SocialNetworkShareType shareType = RemoteBusinessService.SocialNetworkShareType.Application;
 							
 							RemoteBusinessService.SocialNetworkShare(socNetName, shareType);
 						}

@@ -12,7 +12,7 @@ namespace Evlelor.Core
 		{
 		}
 		
-		public enum PresentType {PRESENT, DISCOUNT};
+		public enum PresentType {PRESENT, DISCOUNT, BLACKLIST};
 		
 		public int IdPresent {get; set;}
 		public string name {get; set;}		
