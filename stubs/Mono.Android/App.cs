@@ -139,6 +139,9 @@ namespace Android.App
 			return activity;
 		}
 
+		public static void Pause () { CurrentActivity?.PerformPause (); }
+		public static void Resume () { CurrentActivity?.PerformResume (); }
+
 		internal static void Finished (Activity activity)
 		{
 			bool wasCurrent = activity == CurrentActivity;

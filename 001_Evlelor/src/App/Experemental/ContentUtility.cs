@@ -41,7 +41,7 @@ namespace Evlelor.App.Experemental
 
 		public static void UploadPrebuildDB ()
 		{
-			string publicPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			string publicPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 			string path = Path.Combine (publicPath, "app.db3");
 			// Read outside the try, so a missing app.db3 throws to whoever raised
 			// OnDataUpdateFinished.
