@@ -3,55 +3,118 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Evlelor.Tests
 {
 	/// <summary>
-	/// The server stand-in and the device as their own processes, the device taking a script of
-	/// commands as a person types them.
+	/// The server stand-in and the device as their own processes; the device takes commands as a
+	/// person types them, and both outputs are collected.
 	/// </summary>
-	public class DeviceSession
+	public class DeviceSession : IDisposable
 	{
-		public string Screen, ServerLog;
+		readonly StringBuilder screen = new StringBuilder (), serverLog = new StringBuilder ();
+		readonly Process server;
+		readonly int port;
+		Process device;
 
-		static Process Start (string program, string arguments)
+		public string Screen { get { lock (screen) { return screen.ToString (); } } }
+		public string ServerLog { get { lock (serverLog) { return serverLog.ToString (); } } }
+
+		static Process Start (string program, string arguments, StringBuilder output)
 		{
 			ProcessStartInfo info = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments) {
 				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-				StandardOutputEncoding = System.Text.Encoding.UTF8
+				StandardOutputEncoding = Encoding.UTF8
 			};
-			return Process.Start (info);
+			Process process = Process.Start (info);
+			process.OutputDataReceived += (sender, e) => { if (e.Data != null) { lock (output) { output.AppendLine (e.Data); } } };
+			process.ErrorDataReceived += (sender, e) => { };
+			process.BeginOutputReadLine ();
+			process.BeginErrorReadLine ();
+			return process;
 		}
 
-		public static DeviceSession Run (params string[] script)
+		/// <summary>
+		/// Starts the server on a free loopback port, with its own content or the given file.
+		/// </summary>
+		public DeviceSession (string contentFile = null)
 		{
 			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
 			probe.Start ();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop ();
-			string data = Path.Combine (TestEnvironment.DataFolder, "device-" + Guid.NewGuid ().ToString ("N"));
-			Process server = Start ("LoyaltyServer.exe", port.ToString ());
-			try {
-				server.StandardOutput.ReadLine ();
-				Process device = Start ("Device.exe", "--server http://127.0.0.1:" + port + " --data \"" + data + "\"");
-				System.Threading.Tasks.Task<string> error = device.StandardError.ReadToEndAsync ();
-				device.StandardInput.Write (string.Join ("\n", script) + "\nquit\n");
-				device.StandardInput.Close ();
-				string screen = device.StandardOutput.ReadToEnd ();
-				Assert.True (device.WaitForExit (60000));
-				return new DeviceSession { Screen = screen, ServerLog = StopAndRead (server) };
-			} finally {
-				if (!server.HasExited) {
-					server.Kill ();
-				}
-			}
+			server = Start ("LoyaltyServer.exe", port + (contentFile == null ? "" : " \"" + contentFile + "\""), serverLog);
+			WaitFor (serverLog, "Loyalty server on");
 		}
 
-		static string StopAndRead (Process server)
+		/// <summary>
+		/// Starts the app on a device with its own data folder (a new phone unless one is given).
+		/// </summary>
+		public void Launch (string data = null, string options = "")
 		{
+			data = data ?? Path.Combine (TestEnvironment.DataFolder, "device-" + Guid.NewGuid ().ToString ("N"));
+			device = Start ("Device.exe", "--server http://127.0.0.1:" + port + " --data \"" + data + "\" " + options, screen);
+		}
+
+		public void Send (params string[] commands)
+		{
+			foreach (string command in commands) {
+				device.StandardInput.WriteLine (command);
+			}
+			device.StandardInput.Flush ();
+		}
+
+		/// <summary>
+		/// Waits until the output holds the text, and gives the output from there on.
+		/// </summary>
+		static string WaitFor (StringBuilder output, string text)
+		{
+			for (int i = 0; i < 300; i++) {
+				lock (output) {
+					string all = output.ToString ();
+					int at = all.IndexOf (text, StringComparison.Ordinal);
+					if (at >= 0) {
+						return all.Substring (at);
+					}
+				}
+				Thread.Sleep (50);
+			}
+			throw new TimeoutException ("no \"" + text + "\" in\n" + output);
+		}
+
+		public string WaitForServer (string text) { return WaitFor (serverLog, text); }
+		public string WaitForScreen (string text) { return WaitFor (screen, text); }
+
+		public void Quit ()
+		{
+			Send ("quit");
+			Assert.True (device.WaitForExit (60000));
+			device.WaitForExit ();
+		}
+
+		public void Dispose ()
+		{
+			if (device != null && !device.HasExited) {
+				device.Kill ();
+			}
 			server.Kill ();
-			return server.StandardOutput.ReadToEnd ();
+			server.WaitForExit ();
+		}
+
+		/// <summary>
+		/// One new phone running the whole script.
+		/// </summary>
+		public static DeviceSession Run (params string[] script)
+		{
+			using (DeviceSession session = new DeviceSession ()) {
+				session.Launch ();
+				session.Send (script);
+				session.Quit ();
+				return session;
+			}
 		}
 	}
 
@@ -133,6 +196,59 @@ namespace Evlelor.Tests
 			Assert.Contains ("#pointsView_textView \"Начислено\"", session.Screen);
 			Assert.Contains ("notification \"Баллы\" \"Начислено\"", session.Screen);
 			Assert.Contains ("update.php idClient=1 androidDeviceToken=gcm-", session.ServerLog);
+		}
+	}
+}
+
+namespace Evlelor.Tests
+{
+	public class CardRecoveryTests
+	{
+		const string phone = "+7 (912) 345-67-89";
+
+		/// <summary>
+		/// A first phone registers the number with a name; a second phone then types that number.
+		/// </summary>
+		static DeviceSession SecondPhoneAsksForTheCard ()
+		{
+			DeviceSession session = new DeviceSession ();
+			session.Launch ();
+			session.Send ("wait 2500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton",
+				"wait 600", "tap dataNextButton", "wait 600", "tap couponNextButton", "wait 1000");
+			session.Quit ();
+			session.Launch ();
+			session.Send ("wait 2500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "screen", "dialog ok", "wait 800", "screen", "dialog ok", "wait 800");
+			session.WaitForServer ("SMS to " + phone + ": ");
+			return session;
+		}
+
+		[Fact]
+		public void RightCodeRestoresTheCardAndReloadsTheData ()
+		{
+			using (DeviceSession session = SecondPhoneAsksForTheCard ()) {
+				string code = session.WaitForServer ("SMS to " + phone + ": ").Substring (("SMS to " + phone + ": ").Length, 4);
+				session.Send ("type smsText " + code, "tap smsNextButton", "wait 1000", "screen", "dialog ok", "wait 1500", "screen");
+				session.Quit ();
+				Assert.Contains ("\"Такой номер уже существует. Хотите восстановить карту?\"", session.Screen);
+				Assert.Contains ("\"На указанный Вами номер отправлена SMS.\"", session.Screen);
+				Assert.Contains ("dialog \"Поздравляем!\" \"Ваша карта была успешно восстановлена!\"", session.Screen);
+				string card = session.Screen.Substring (session.Screen.LastIndexOf ("> screen"));
+				Assert.Contains ("#cardView_clientNumber \"1000001\"", card);
+				Assert.Contains ("#cardView_clientName \"Ivan\"", card);
+				Assert.Contains ("changedFilteredData.php?db_version=0&idClient=1", session.ServerLog.Substring (session.ServerLog.IndexOf ("recovery.php")));
+			}
+		}
+
+		[Fact]
+		public void WrongOrEmptyCodeSaysSoAndLeavesRecoveryWaiting ()
+		{
+			using (DeviceSession session = SecondPhoneAsksForTheCard ()) {
+				session.Send ("type smsText 0", "tap smsNextButton", "wait 1000", "screen", "dialog ok", "wait 500", "screen", "tap cardView_button_ShowBarcode", "screen");
+				session.Quit ();
+				Assert.Contains ("\"SMS код введен неверно. В дальнейшем карту можно восстановить на экране подтверждения телефона\"", session.Screen);
+				Assert.Contains ("#cardView_clientNumber \"1000002\"", session.Screen);
+				Assert.Contains ("\"Для получения баллов закончите процедуру восстановлени карты\"", session.Screen);
+			}
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in of an Android device: reads the app's manifest, creates its Application, starts the
 // launcher activity and runs the UI thread, taking a person's commands from standard input and
 // printing what the screen shows. Usage:
-//   Device.exe --server http://127.0.0.1:PORT --data FOLDER [--mode DEVELOPMENT|PRODUCTION|UPLOAD_CONTENT_MODE]
+//   Device.exe --server http://127.0.0.1:PORT --data FOLDER [--mode DEVELOPMENT|PRODUCTION|UPLOAD_CONTENT_MODE] [--network off]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace Device
 			Platform.Receivers.AddRange (Platform.AppAssembly.GetTypes ().Where (t => t.GetCustomAttribute<BroadcastReceiverAttribute> () != null));
 			Platform.ExternalService = ExternalService;
 
+			Platform.NetworkConnected = !options.ContainsKey ("network") || options ["network"] == "on";
 			Evlelor.App.Configuration.MAIN_LINK = options ["server"];
 			if (options.ContainsKey ("mode")) {
 				Evlelor.App.Configuration.CONFIGURATION_MODE = (Evlelor.App.ConfigurationMode)Enum.Parse (typeof (Evlelor.App.ConfigurationMode), options ["mode"]);
@@ -153,6 +154,10 @@ namespace Device
 				touched.DispatchTouchEvent (new MotionEvent (MotionEventActions.Up));
 				break;
 			case "type":
+				if (Find (words [1], 0) is RatingBar rating) {
+					rating.Rating = float.Parse (words [2], System.Globalization.CultureInfo.InvariantCulture);
+					break;
+				}
 				EditText edit = (EditText)Find (words [1], 0);
 				foreach (char c in line.Substring (line.IndexOf (words [1], 5) + words [1].Length + 1)) {
 					edit.Text = edit.Text + c;
@@ -191,7 +196,7 @@ namespace Device
 				Intent push = new Intent ("com.google.android.c2dm.intent.RECEIVE");
 				foreach (string pair in words.Skip (1)) {
 					int eq = pair.IndexOf ('=');
-					push.PutExtra (pair.Substring (0, eq), pair.Substring (eq + 1).Replace ('_', ' '));
+					push.PutExtra (pair.Substring (0, eq), Uri.UnescapeDataString (pair.Substring (eq + 1)));
 				}
 				Platform.SendBroadcast (Application.Current, push);
 				break;

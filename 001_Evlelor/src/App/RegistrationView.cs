@@ -416,12 +416,11 @@ namespace Evlelor.App
 						(Context as Activity).RunOnUiThread (() => {
 							ClientService.ClientRegStatus = ClientRegStatus.REGISTERED;
 							CustomDialog.ShowDialog(Context, "Поздравляем!", "Ваша карта была успешно восстановлена!", false, () => {
-								// Numeric fields are turned into text and parsed, which accepts
-								// both numbers and numeric strings from the server; a missing
+								// Numeric fields are turned into text and parsed as numbers; a missing
 								// field keeps the old value.
 								var tmp = obj["info"]["client"]["idClient"];
 								if (tmp != null) {
-									ClientService.ClientId = int.Parse(tmp + "");
+									ClientService.ClientId = int.Parse(tmp.ToString());
 								}
 								ClientService.Signature = (string)obj["info"]["client"]["signature"];
 								ClientService.ClientNumber = (string)obj["info"]["client"]["number"];
@@ -429,11 +428,11 @@ namespace Evlelor.App
 								ClientService.ClientPhone = (string)obj["info"]["client"]["phone"];
 								tmp = obj["info"]["client"]["balance"];
 								if (tmp != null) {
-									ClientService.ClientBalance = int.Parse(tmp + "");
+									ClientService.ClientBalance = int.Parse(tmp.ToString());
 								}
 								tmp = obj["info"]["client"]["status"];
 								if (tmp != null) {
-									ClientService.ClientStatus = int.Parse(tmp + "");
+									ClientService.ClientStatus = int.Parse(tmp.ToString());
 								}
 
 								// The local database is rebuilt after the restored client data is
