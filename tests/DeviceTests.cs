@@ -70,12 +70,15 @@ namespace Evlelor.Tests
 		/// <summary>
 		/// Waits until the output holds the text, and gives the output from there on.
 		/// </summary>
-		static string WaitFor (StringBuilder output, string text)
+		static string WaitFor (StringBuilder output, string text, int occurrence = 1)
 		{
 			for (int i = 0; i < 300; i++) {
 				lock (output) {
 					string all = output.ToString ();
-					int at = all.IndexOf (text, StringComparison.Ordinal);
+					int at = -1;
+					for (int n = 0; n < occurrence && (n == 0 || at >= 0); n++) {
+						at = all.IndexOf (text, at + 1, StringComparison.Ordinal);
+					}
 					if (at >= 0) {
 						return all.Substring (at);
 					}
@@ -85,7 +88,15 @@ namespace Evlelor.Tests
 			throw new TimeoutException ("no \"" + text + "\" in\n" + output);
 		}
 
-		public string WaitForServer (string text) { return WaitFor (serverLog, text); }
+		public string WaitForServer (string text, int occurrence = 1) { return WaitFor (serverLog, text, occurrence); }
+
+		/// <summary>
+		/// The code of the Nth SMS that the server sent to the phone.
+		/// </summary>
+		public string SmsCode (string phone, int occurrence = 1)
+		{
+			return WaitForServer ("SMS to " + phone + ": ", occurrence).Substring (("SMS to " + phone + ": ").Length, 4);
+		}
 		public string WaitForScreen (string text) { return WaitFor (screen, text); }
 
 		public void Quit ()
@@ -226,7 +237,7 @@ namespace Evlelor.Tests
 		public void RightCodeRestoresTheCardAndReloadsTheData ()
 		{
 			using (DeviceSession session = SecondPhoneAsksForTheCard ()) {
-				string code = session.WaitForServer ("SMS to " + phone + ": ").Substring (("SMS to " + phone + ": ").Length, 4);
+				string code = session.SmsCode (phone);
 				session.Send ("type smsText " + code, "tap smsNextButton", "wait 1000", "screen", "dialog ok", "wait 1500", "screen");
 				session.Quit ();
 				Assert.Contains ("\"Такой номер уже существует. Хотите восстановить карту?\"", session.Screen);
@@ -248,6 +259,42 @@ namespace Evlelor.Tests
 				Assert.Contains ("\"SMS код введен неверно. В дальнейшем карту можно восстановить на экране подтверждения телефона\"", session.Screen);
 				Assert.Contains ("#cardView_clientNumber \"1000002\"", session.Screen);
 				Assert.Contains ("\"Для получения баллов закончите процедуру восстановлени карты\"", session.Screen);
+			}
+		}
+
+		[Fact]
+		public void ConfirmScreenRestoresTheCardOfAClientLeftWaiting ()
+		{
+			using (DeviceSession session = SecondPhoneAsksForTheCard ()) {
+				session.Send ("tap smsNextButton", "wait 500", "screen", "dialog ok", "wait 300", "menu", "tap menu_item_restore_card", "screen",
+					"type confirm_sms_tel_text 9123456789", "tap confirm_sms_tel_button", "wait 800", "dialog ok");
+				string code = session.SmsCode (phone, 2);
+				session.Send ("type confirm_sms_sms_text " + code, "tap confirm_sms_sms_button", "wait 1500", "screen");
+				session.Quit ();
+				Assert.Contains ("\"SMS код не был введен. В дальнейшем карту можно восстановить на экране подтверждения телефона\"", session.Screen);
+				Assert.Contains ("\"Введите свой номер телефона, чтобы восстановить свою бонусную карту!\"", session.Screen);
+				Assert.Contains ("recovery.php idClient=2 phone=" + phone + " code=" + code, session.ServerLog);
+				Assert.Contains ("#menu_item_client_name \"Иван\"", session.Screen.Substring (session.Screen.LastIndexOf ("> screen")));
+			}
+		}
+	}
+
+	public class ConfirmPhoneTests
+	{
+		[Fact]
+		public void ValidPhoneGetsAnSmsWhoseCodeConfirmsIt ()
+		{
+			using (DeviceSession session = new DeviceSession ()) {
+				session.Launch ();
+				session.Send ("wait 2500", "back", "menu", "tap menu_item_restore_card", "type confirm_sms_tel_text 912", "tap confirm_sms_tel_button", "screen",
+					"dialog ok", "type confirm_sms_tel_text 3456789", "tap confirm_sms_tel_button", "wait 800", "dialog ok");
+				string code = session.SmsCode ("+7 (912) 345-67-89");
+				session.Send ("type confirm_sms_sms_text 0000", "tap confirm_sms_sms_button", "wait 500", "screen", "clear confirm_sms_sms_text", "type confirm_sms_sms_text " + code, "tap confirm_sms_sms_button", "wait 800", "screen");
+				session.Quit ();
+				Assert.Contains ("dialog \"\" \"Неправильный формат телефона\"", session.Screen);
+				Assert.Contains ("update.php idClient=1 phone=+7 (912) 345-67-89", session.ServerLog);
+				Assert.Contains ("confirmsms.php idClient=1 phone=+7 (912) 345-67-89 smsCode=" + code, session.ServerLog);
+				Assert.Single (System.Text.RegularExpressions.Regex.Matches (session.Screen, "Код отправлен. Дождитесь сообщения о подтверждении."));
 			}
 		}
 	}

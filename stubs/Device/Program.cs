@@ -164,6 +164,9 @@ namespace Device
 				}
 				Console.WriteLine (words [1] + " = " + edit.Text);
 				break;
+			case "clear":
+				((EditText)Find (words [1], 0)).Text = "";
+				break;
 			case "back":
 				if (activity != null && !activity.OnKeyDown (Keycode.Back, new KeyEvent (KeyEventActions.Down, Keycode.Back))) {
 					activity.OnBackPressed ();

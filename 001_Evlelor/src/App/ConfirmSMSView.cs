@@ -169,8 +169,8 @@ namespace Evlelor.App
 								(PlatformUtility.context as Android.App.Activity).RunOnUiThread( () => {
 									CustomDialog.ShowAlrert ( Context,  "Подтверждение телефона", "Дождитесь SMS с кодом подтверждения. Если Вы ранее получали код, используйте его.");
 									ClientService.ClientPhone = telText.Text;
+									RemoteBusinessService.RequestSMS();
 								});
-								RemoteBusinessService.RequestSMS();
 							}
 						});
 					}
