@@ -28,6 +28,10 @@ namespace Evlelor.Tests
 			probe.Stop ();
 			ContentFile = Path.Combine (TestEnvironment.DataFolder, "content.json");
 			File.Copy (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "content.json"), ContentFile, true);
+			Directory.CreateDirectory (Path.Combine (TestEnvironment.DataFolder, "images"));
+			foreach (string image in Directory.GetFiles (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "images"))) {
+				File.Copy (image, Path.Combine (TestEnvironment.DataFolder, "images", Path.GetFileName (image)), true);
+			}
 			Server = new Server (port, ContentFile);
 			Server.Start ();
 			Configuration.MAIN_LINK = "http://127.0.0.1:" + port;

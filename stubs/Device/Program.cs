@@ -34,8 +34,17 @@ namespace Device
 			}
 			string data = Path.GetFullPath (options ["data"]);
 			Directory.CreateDirectory (data);
-			Environment.SetEnvironmentVariable ("HOME", data);
-			Environment.SetEnvironmentVariable ("XDG_DATA_HOME", data);
+			if (Environment.GetFolderPath (Environment.SpecialFolder.Personal) != data) {
+				// Mono reads the home folder once at start, so the app's process starts with it.
+				System.Diagnostics.ProcessStartInfo phone = new System.Diagnostics.ProcessStartInfo (
+					System.Diagnostics.Process.GetCurrentProcess ().MainModule.FileName,
+					"\"" + Assembly.GetEntryAssembly ().Location + "\" " + string.Join (" ", args.Select (a => "\"" + a + "\""))) { UseShellExecute = false };
+				phone.EnvironmentVariables ["HOME"] = data;
+				phone.EnvironmentVariables ["XDG_DATA_HOME"] = data;
+				System.Diagnostics.Process process = System.Diagnostics.Process.Start (phone);
+				process.WaitForExit ();
+				return process.ExitCode;
+			}
 			Console.OutputEncoding = Encoding.UTF8;
 
 			Platform.AppFolder = AppDomain.CurrentDomain.BaseDirectory;
@@ -376,6 +385,9 @@ namespace Device
 			}
 			if (view is Android.Webkit.WebView web) {
 				line.Append (web.Url != null ? " url=" + web.Url : " html=" + Quote (web.Data));
+			}
+			if (view.LayoutParameters is ViewGroup.MarginLayoutParams margins && margins.LeftMargin != 0) {
+				line.Append (" left=" + margins.LeftMargin);
 			}
 			if (view.BackgroundResource != 0) {
 				line.Append (" background=" + Platform.ResourceName ("Drawable", view.BackgroundResource));

@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Threading;
+using Android.App;
 
 namespace Evlelor.App
 {
 	/// <summary>
 	/// Downloads the pictures that views ask for, one at a time, into Personal/img under the URL's
-	/// file name, and redraws the view that asked.
+	/// file name, and has the view that asked show it.
 	/// </summary>
 	public class ImageLoaderThread
 	{
@@ -44,7 +45,12 @@ namespace Evlelor.App
 						}
 						File.Move (file + ".part", file);
 					}
-					item.Value.Invalidate ();
+					CustomImageView view = item.Value;
+					((Activity)view.Context).RunOnUiThread (() => {
+						// The view looks for its file again on the next draw.
+						view.ImageURL = view.ImageURL;
+						view.Invalidate ();
+					});
 				} catch (Exception ex) {
 					Console.WriteLine ("image " + item.Key + ": " + ex.Message);
 				}
