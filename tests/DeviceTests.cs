@@ -139,6 +139,7 @@ namespace Evlelor.Tests
 			Assert.Contains ("RegistrationView", session.Screen);
 			Assert.Contains ("#cardView_clientNumber \"1000001\"", session.Screen);
 			Assert.Contains ("#cardView_clientBalance \"0 баллов\"", session.Screen);
+			Assert.Contains ("#card background=bg__card__status__1", session.Screen);
 		}
 	}
 }
