@@ -192,22 +192,15 @@ namespace Evlelor.Tests
 		[Fact]
 		public void PollIsAskedAfterDataLoadsAndAnswersReachTheServer ()
 		{
-			DeviceSession session = DeviceSession.Run (After ("pause", "resume", "wait 1500", "screen", "dialog ok", "dialog choose 0", "dialog ok", "wait 500",
-				"dialog choose 1", "dialog ok", "wait 800", "screen"));
-			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", session.Screen);
+			DeviceSession session = DeviceSession.Run (After ("pause", "resume", "wait 1500", "screen", "dialog ok", "screen", "dialog choose 0", "dialog ok", "wait 500",
+				"dialog choose 1", "dialog ok", "wait 800", "pause", "resume", "wait 1500", "screen"));
+			string[] screens = session.Screen.Split (new[] { "> screen" }, StringSplitOptions.None);
+			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", screens [screens.Length - 3]);
+			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", screens [screens.Length - 2]);
+			Assert.DoesNotContain ("dialog \"", screens [screens.Length - 1]);
 			Assert.Contains ("set_answer.php idClient=1 idQuestion=1 idAnswer=1", session.ServerLog);
 			Assert.Contains ("set_answer.php idClient=1 idQuestion=2 idAnswer=4", session.ServerLog);
 			Assert.Contains ("poll/end.php idClient=1 idPoll=1", session.ServerLog);
-		}
-
-		[Fact]
-		public void PushPointsOpensThePointsScreenAndPostsANotification ()
-		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "push mact=points points=150 contentTitle=Баллы contentText=Начислено", "wait 500", "screen");
-			Assert.Contains ("#pointsView_pointsText \"150\"", session.Screen);
-			Assert.Contains ("#pointsView_textView \"Начислено\"", session.Screen);
-			Assert.Contains ("notification \"Баллы\" \"Начислено\"", session.Screen);
-			Assert.Contains ("update.php idClient=1 androidDeviceToken=gcm-", session.ServerLog);
 		}
 	}
 }

@@ -202,5 +202,32 @@ namespace Evlelor.Tests
 				Assert.DoesNotContain ("Changed", refreshed);
 			}
 		}
+
+		[Fact]
+		public void PushMessagesActOnTheAppAndPostNotifications ()
+		{
+			DeviceSession session = DeviceSession.Run ("wait 2500", "back",
+				"push balance=250 contentTitle=Баланс", "push mact=client_update name=%D0%9F%D1%91%D1%82%D1%80 status=3", "wait 300", "screen",
+				"push mact=points points=150 contentText=Начислено", "wait 300", "screen", "tap pointsView_backButton", "screen",
+				"push mact=use_action id=1 count=1", "menu", "tap menu_item_action_list", "screen", "back",
+				"push mact=response id=7", "wait 300", "screen", "type dialog_ratingbar 4", "tap rank_dialog_button",
+				"push mact=show_action id=2", "wait 300", "screen", "push mact=show_present id=3", "wait 300", "screen", "push mact=show_news id=1", "wait 300", "screen",
+				"notification", "screen", "wait 3000", "screen");
+			Assert.Contains ("#cardView_clientBalance \"250 баллов\"", ScreenAt (session, 0));
+			Assert.Contains ("#cardView_clientName \"Pyotr\"", ScreenAt (session, 0));
+			Assert.Contains ("#card background=bg__card__status__3", ScreenAt (session, 0));
+			Assert.Contains ("notification \"Баланс\"", ScreenAt (session, 0));
+			Assert.Contains ("#pointsView_pointsText \"150\"", ScreenAt (session, 1));
+			Assert.Contains ("      CardView\n", ScreenAt (session, 2));
+			Assert.DoesNotContain ("Первый подарок", ScreenAt (session, 3));
+			Assert.Contains ("#rank_dialog_text1 \"Оцените обслуживание\"", ScreenAt (session, 4));
+			Assert.Contains ("response.php idClient=1 idLog=7 grade=4", session.ServerLog);
+			Assert.Contains ("update.php idClient=1 androidDeviceToken=gcm-", session.ServerLog);
+			Assert.Contains ("#actionTitle \"Купон на десерт\"", ScreenAt (session, 5));
+			Assert.Contains ("#presentTitle \"Торт\"", ScreenAt (session, 6));
+			Assert.Contains ("#nd_title \"Мы открылись\"", ScreenAt (session, 7));
+			Assert.Contains ("activity Evlelor.App.SplashScreen", ScreenAt (session, 8));
+			Assert.Contains ("activity Evlelor.App.MainActivity\n  RelativeLayout\n    RelativeLayout #ContentView", ScreenAt (session, 9));
+		}
 	}
 }
