@@ -275,12 +275,23 @@ namespace Device
 			return roots;
 		}
 
+		/// <summary>
+		/// An open dialog is modal: only its own views can be reached.
+		/// </summary>
 		static View Find (string id, int index)
 		{
 			int value = Platform.ResourceId ("Id", id);
-			View view = Roots ().SelectMany (Tree).Where (v => v.Id == value && Visible (v)).Skip (index).FirstOrDefault ();
+			IEnumerable<View> roots = Roots ();
+			bool dialogOpen;
+			lock (Platform.Dialogs) {
+				dialogOpen = Platform.Dialogs.Count > 0;
+			}
+			if (dialogOpen) {
+				roots = roots.Take (roots.Count () - (Platform.CurrentActivity?.ContentView != null ? 1 : 0));
+			}
+			View view = roots.SelectMany (Tree).Where (v => v.Id == value && Visible (v)).Skip (index).FirstOrDefault ();
 			if (view == null) {
-				throw new ArgumentException ("no view " + id + (index > 0 ? " " + index : ""));
+				throw new ArgumentException ("no view " + id + (index > 0 ? " " + index : "") + (dialogOpen ? " (a dialog is open)" : ""));
 			}
 			return view;
 		}
