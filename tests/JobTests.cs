@@ -47,8 +47,8 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_present_list", "screen", "tap presentTitle 0", "screen",
 				"touch presentDetails", "wait 500", "screen", "push balance=120", "back", "tap presentTitle 0", "screen", "tap receivePresent", "screen",
-				"type nameText Иван", "tap nameNextButton", "wait 600", "tap dataNextButton", "wait 600", "tap couponNextButton", "wait 800",
-				"menu", "tap menu_item_present_list", "tap presentTitle 0", "tap receivePresent", "screen");
+				"type telephoneText 9001112233", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton", "wait 600", "tap dataNextButton",
+				"wait 600", "tap couponNextButton", "wait 800", "menu", "tap menu_item_present_list", "tap presentTitle 0", "tap receivePresent", "screen");
 			Assert.Contains ("#presentTitle \"Торт\"", ScreenAt (session, 0));
 			Assert.Contains ("#presentInsufficientBalance \"Не хватает 100 баллов\"", ScreenAt (session, 1));
 			Assert.DoesNotContain ("receivePresent", ScreenAt (session, 1));
