@@ -101,8 +101,6 @@ namespace Android.App
 			case Context.ConnectivityService: return new Android.Net.ConnectivityManager ();
 			case Context.NotificationService: return new NotificationManager ();
 			case Context.InputMethodService: return new Android.Views.InputMethods.InputMethodManager ();
-			case Context.PowerService: return new PowerManager ();
-			case Context.WindowService: return new WindowManager ();
 			}
 			return null;
 		}
@@ -216,8 +214,6 @@ namespace Android.App
 			return (int)field.GetRawConstantValue ();
 		}
 
-		public static int ColorValue (int id) { return unchecked((int)0xFF000000); }
-
 		/// <summary>
 		/// Checks that the drawable exists in the app's Resources/drawable folder, as Android would.
 		/// </summary>
@@ -239,24 +235,16 @@ namespace Android.App
 		public bool MainLauncher { get; set; }
 		public bool HardwareAccelerated { get; set; }
 		public bool NoHistory { get; set; }
-		public string Label { get; set; }
-		public string Icon { get; set; }
-		public string Theme { get; set; }
 		public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-		public Android.Content.PM.LaunchMode LaunchMode { get; set; }
 	}
 
 	[AttributeUsage (AttributeTargets.Class)]
 	public class ServiceAttribute : Attribute { }
 
 	[AttributeUsage (AttributeTargets.Class)]
-	public class ApplicationAttribute : Attribute { }
-
-	[AttributeUsage (AttributeTargets.Class)]
 	public class BroadcastReceiverAttribute : Attribute
 	{
 		public string Permission { get; set; }
-		public bool Enabled { get; set; }
 	}
 
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
@@ -271,9 +259,7 @@ namespace Android.App
 	{
 		public static Application Current { get; private set; }
 		public Application () { Current = this; }
-		public Application (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : this () { }
 		public virtual void OnCreate () { }
-		public static Context Context { get { return Current; } }
 	}
 
 	public class Activity : ContextWrapper
@@ -281,7 +267,6 @@ namespace Android.App
 		View content;
 		public Intent Intent { get; set; }
 		public bool IsFinishing { get; private set; }
-		public Window Window { get; } = new Window ();
 		public IWindowManager WindowManager { get { return new WindowManager (); } }
 		public LayoutInflater LayoutInflater { get { return new LayoutInflater (this); } }
 		public View ContentView { get { return content; } }
@@ -293,11 +278,6 @@ namespace Android.App
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
 		protected virtual void OnResume () { }
 		protected virtual void OnPause () { }
-		protected virtual void OnStart () { }
-		protected virtual void OnStop () { }
-		protected virtual void OnDestroy () { }
-		protected virtual void OnNewIntent (Intent intent) { }
-		protected virtual void OnActivityResult (int requestCode, Result resultCode, Intent data) { }
 		public virtual bool OnCreateOptionsMenu (IMenu menu) { return true; }
 		public virtual bool OnOptionsItemSelected (IMenuItem item) { return false; }
 
@@ -326,7 +306,6 @@ namespace Android.App
 		public View FindViewById (int id) { return content == null ? null : content.FindViewById (id); }
 
 		public void RunOnUiThread (System.Action action) { Platform.RunOnUi (action); }
-		public void RunOnUiThread (Java.Lang.IRunnable action) { Platform.RunOnUi (action.Run); }
 
 		public virtual void Finish ()
 		{
@@ -355,8 +334,6 @@ namespace Android.App
 
 		public void OverridePendingTransition (int enterAnim, int exitAnim) { }
 
-		public void StartActivityForResult (Intent intent, int requestCode) { StartActivity (intent); }
-		public void SetResult (Result result) { }
 	}
 
 	public enum Result { Canceled = 0, Ok = -1 }
@@ -367,12 +344,10 @@ namespace Android.App
 		public Dialog (Context context) { }
 		public string Title { get; protected set; }
 		public string Message { get; protected set; }
-		public bool IsShowing { get; private set; }
 
 		public virtual void Show ()
 		{
 			Platform.RunOnUi (() => {
-				IsShowing = true;
 				lock (Platform.Dialogs) {
 					Platform.Dialogs.Remove (this);
 					Platform.Dialogs.Add (this);
@@ -384,7 +359,6 @@ namespace Android.App
 
 		public virtual void Dismiss ()
 		{
-			IsShowing = false;
 			lock (Platform.Dialogs) {
 				Platform.Dialogs.Remove (this);
 			}
@@ -398,7 +372,6 @@ namespace Android.App
 		public View FindViewById (int id) { return ContentView == null ? null : ContentView.FindViewById (id); }
 		public T FindViewById<T> (int id) where T : View { return (T)FindViewById (id); }
 		public void SetCancelable (bool cancelable) { }
-		public void SetCanceledOnTouchOutside (bool cancel) { }
 	}
 
 	public class AlertDialog : Dialog
@@ -440,7 +413,6 @@ namespace Android.App
 			public Builder (Context context) { dialog = new AlertDialog (context); }
 			public Builder SetTitle (string title) { dialog.Title = title; return this; }
 			public Builder SetMessage (string message) { dialog.Message = message; return this; }
-			public Builder SetCancelable (bool cancelable) { return this; }
 			Builder Button (string which, string text, EventHandler<DialogClickEventArgs> handler)
 			{
 				dialog.buttons [which] = handler;
@@ -449,7 +421,6 @@ namespace Android.App
 			}
 			public Builder SetPositiveButton (string text, EventHandler<DialogClickEventArgs> handler) { return Button ("ok", text, handler); }
 			public Builder SetNegativeButton (string text, EventHandler<DialogClickEventArgs> handler) { return Button ("cancel", text, handler); }
-			public Builder SetNeutralButton (string text, EventHandler<DialogClickEventArgs> handler) { return Button ("neutral", text, handler); }
 			public Builder SetSingleChoiceItems (string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
 			{
 				dialog.Items = items;
@@ -457,7 +428,6 @@ namespace Android.App
 				dialog.itemClicked = handler;
 				return this;
 			}
-			public Builder SetItems (string[] items, EventHandler<DialogClickEventArgs> handler) { return SetSingleChoiceItems (items, -1, handler); }
 			public AlertDialog Create () { return dialog; }
 			public AlertDialog Show () { dialog.Show (); return dialog; }
 			public Builder SetView (View view) { dialog.ContentView = view; return this; }
@@ -467,19 +437,7 @@ namespace Android.App
 	public class ProgressDialog : AlertDialog
 	{
 		public ProgressDialog (Context context) : base (context) { }
-		public void SetProgressStyle (ProgressDialogStyle style) { }
-		public bool Indeterminate { get; set; }
-		public static ProgressDialog Show (Context context, string title, string message)
-		{
-			ProgressDialog dialog = new ProgressDialog (context);
-			dialog.SetTitle (title);
-			dialog.SetMessage (message);
-			dialog.Show ();
-			return dialog;
-		}
 	}
-
-	public enum ProgressDialogStyle { Spinner = 0, Horizontal = 1 }
 
 	[Flags]
 	public enum PendingIntentFlags { UpdateCurrent = 134217728, OneShot = 1073741824, CancelCurrent = 268435456 }
@@ -489,7 +447,6 @@ namespace Android.App
 		public Intent Intent { get; private set; }
 		public static PendingIntent GetActivity (Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent { Intent = intent }; }
 		public static PendingIntent GetBroadcast (Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent { Intent = intent }; }
-		public static PendingIntent GetService (Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent { Intent = intent }; }
 		/// <summary>
 		/// Sends what it wraps: starts the activity for an activity intent.
 		/// </summary>
@@ -503,14 +460,12 @@ namespace Android.App
 
 	public class Notification : Java.Lang.Object
 	{
-		public string Title, Text, Ticker;
+
 		public PendingIntent ContentIntent { get; set; }
 		public NotificationFlags Flags { get; set; }
 		public NotificationDefaults Defaults { get; set; }
+		public string Title, Text;
 		public int Id;
-		public Notification () { }
-		public Notification (int icon, string tickerText) { Ticker = tickerText; }
-		public void SetLatestEventInfo (Context context, string title, string text, PendingIntent intent) { Title = title; Text = text; ContentIntent = intent; }
 	}
 
 	public class NotificationManager : Java.Lang.Object
@@ -522,7 +477,6 @@ namespace Android.App
 				Platform.Notifications.Add (notification);
 			}
 		}
-		public void Cancel (int id) { lock (Platform.Notifications) { Platform.Notifications.RemoveAll (n => n.Id == id); } }
 	}
 
 	public abstract class Service : ContextWrapper
@@ -536,7 +490,6 @@ namespace Android.App
 			OnCreate ();
 			OnStartCommand (intent, 0, 1);
 		}
-		public void StopSelf () { }
 	}
 
 	public abstract class IntentService : Service
@@ -557,11 +510,6 @@ namespace Android.App
 	public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }
 	[Flags]
 	public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
-}
-
-namespace Android.Content.PM
-{
-	public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
 }
 
 namespace Android.Content.Res

@@ -10,9 +10,6 @@ namespace Android.Content
 {
 	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 32768 }
 
-	[Flags]
-	public enum ActivityFlags { NewTask = 268435456, ClearTop = 67108864, SingleTop = 536870912 }
-
 	public class Context : Java.Lang.Object
 	{
 		public const string LayoutInflaterService = "layout_inflater";
@@ -20,11 +17,6 @@ namespace Android.Content
 		public const string ConnectivityService = "connectivity";
 		public const string NotificationService = "notification";
 		public const string InputMethodService = "input_method";
-		public const string PowerService = "power";
-		public const string WindowService = "window";
-		public const string TelephonyService = "phone";
-		public const string AudioService = "audio";
-		public const string VibratorService = "vibrator";
 
 		public virtual object GetSystemService (string name) { return Android.App.Platform.GetService (this, name); }
 		public virtual Android.Content.Res.AssetManager Assets { get { return Android.App.Platform.Assets; } }
@@ -35,12 +27,9 @@ namespace Android.Content
 		public virtual Android.Content.PM.PackageManager PackageManager { get { return new Android.Content.PM.PackageManager (); } }
 		public virtual ContentResolver ContentResolver { get { return new ContentResolver (); } }
 		public virtual void StartActivity (Intent intent) { Android.App.Platform.StartActivity (this, intent); }
-		public virtual ComponentName StartService (Intent intent) { Android.App.Platform.StartService (this, intent); return null; }
+		public virtual void StartService (Intent intent) { Android.App.Platform.StartService (this, intent); }
 		public virtual void SendBroadcast (Intent intent) { Android.App.Platform.SendBroadcast (this, intent); }
 		public virtual ISharedPreferences GetSharedPreferences (string name, FileCreationMode mode) { return SharedPreferences.Get (name); }
-		public virtual string GetString (int resId) { return Resources.GetString (resId); }
-		public virtual Java.IO.File FilesDir { get { return new Java.IO.File (Android.App.Platform.DataFolder); } }
-		public virtual Java.IO.File CacheDir { get { return new Java.IO.File (Path.Combine (Android.App.Platform.DataFolder, "cache")); } }
 	}
 
 	public class ContextWrapper : Context
@@ -50,13 +39,6 @@ namespace Android.Content
 	}
 
 	public class ContentResolver { }
-
-	public class ComponentName : Java.Lang.Object
-	{
-		public ComponentName (Context context, Type type) { ClassName = type.FullName; }
-		public ComponentName (string package, string className) { ClassName = className; }
-		public string ClassName { get; }
-	}
 
 	public interface IDialogInterface { void Dismiss (); void Cancel (); }
 
@@ -70,51 +52,28 @@ namespace Android.Content
 	{
 		public const string ActionView = "android.intent.action.VIEW";
 		public const string ActionCall = "android.intent.action.CALL";
-		public const string ActionDial = "android.intent.action.DIAL";
-		public const string ActionSend = "android.intent.action.SEND";
 		public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
 		public const string ActionMain = "android.intent.action.MAIN";
-		public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-		public const string ExtraText = "android.intent.extra.TEXT";
-		public const string ExtraSubject = "android.intent.extra.SUBJECT";
 
 		public Intent () { Extras = new Android.OS.Bundle (); }
 		public Intent (string action) : this () { Action = action; }
 		public Intent (string action, Android.Net.Uri uri) : this (action) { Data = uri; }
 		public Intent (Context context, Type type) : this () { Component = type; }
-		public Intent (Intent other) : this (other.Action) { Component = other.Component; Data = other.Data; Package = other.Package; Flags = other.Flags; Extras.PutAll (other.Extras); }
 
 		public string Action { get; set; }
 		public Type Component { get; set; }
 		public Android.Net.Uri Data { get; set; }
 		public string Package { get; private set; }
-		public ActivityFlags Flags { get; set; }
 		public Android.OS.Bundle Extras { get; private set; }
-		public string Type { get; private set; }
-		public readonly List<string> Categories = new List<string> ();
 
 		public Intent SetPackage (string package) { Package = package; return this; }
-		public Intent SetAction (string action) { Action = action; return this; }
-		public Intent SetType (string type) { Type = type; return this; }
-		public Intent SetData (Android.Net.Uri uri) { Data = uri; return this; }
-		public Intent SetDataAndType (Android.Net.Uri uri, string type) { Data = uri; Type = type; return this; }
-		public Intent SetFlags (ActivityFlags flags) { Flags = flags; return this; }
-		public Intent AddFlags (ActivityFlags flags) { Flags |= flags; return this; }
-		public Intent AddCategory (string category) { Categories.Add (category); return this; }
 		public Intent SetClass (Context context, Type type) { Component = type; return this; }
 		public Intent PutExtra (string key, string value) { Extras.PutString (key, value); return this; }
-		public Intent PutExtra (string key, int value) { Extras.PutInt (key, value); return this; }
-		public Intent PutExtra (string key, bool value) { Extras.PutBoolean (key, value); return this; }
 		public Intent PutExtra (string key, Java.Lang.Object value) { Extras.Put (key, value); return this; }
-		public Intent PutExtras (Android.OS.Bundle extras) { Extras.PutAll (extras); return this; }
-		public string GetStringExtra (string key) { return Extras.GetString (key); }
-		public int GetIntExtra (string key, int defaultValue) { return Extras.ContainsKey (key) ? Extras.GetInt (key) : defaultValue; }
-		public bool GetBooleanExtra (string key, bool defaultValue) { return Extras.ContainsKey (key) ? Extras.GetBoolean (key) : defaultValue; }
-		public static Intent CreateChooser (Intent target, string title) { return target; }
 
 		public override string ToString ()
 		{
-			return "Intent " + (Action ?? Component?.FullName) + (Data != null ? " " + Data : "") + (Type != null ? " type=" + Type : "") +
+			return "Intent " + (Action ?? Component?.FullName) + (Data != null ? " " + Data : "") +
 				string.Concat (Extras.KeySet ().Select (k => " " + k + "=" + Extras.Get (k)));
 		}
 	}
@@ -124,13 +83,6 @@ namespace Android.Content
 		public abstract void OnReceive (Context context, Intent intent);
 		public Android.App.Result ResultCode { get; private set; }
 		public void SetResult (Android.App.Result code, string data, Android.OS.Bundle extras) { ResultCode = code; }
-		public PendingResult GoAsync () { return new PendingResult (); }
-		public class PendingResult { public void Finish () { } }
-	}
-
-	public class IntentFilter : Java.Lang.Object
-	{
-		public IntentFilter (string action) { }
 	}
 
 	public interface ISharedPreferences
@@ -149,7 +101,6 @@ namespace Android.Content
 		ISharedPreferencesEditor PutString (string key, string value);
 		ISharedPreferencesEditor Remove (string key);
 		bool Commit ();
-		void Apply ();
 	}
 
 	/// <summary>
@@ -197,7 +148,6 @@ namespace Android.Content
 		public ISharedPreferencesEditor PutInt (string key, int value) { return Put (key, value.ToString ()); }
 		public ISharedPreferencesEditor PutString (string key, string value) { return value == null ? Remove (key) : Put (key, value); }
 		public ISharedPreferencesEditor Remove (string key) { lock (values) { values.Remove (key); } return this; }
-		public void Apply () { Commit (); }
 		public bool Commit ()
 		{
 			lock (values) {
@@ -253,18 +203,10 @@ namespace Android.Content.Res
 	public class DisplayMetrics
 	{
 		public float Density { get; set; } = 1f;
-		public int WidthPixels { get; set; }
-		public int HeightPixels { get; set; }
 	}
-
-	public class Configuration { public Android.Content.PM.ScreenOrientation Orientation { get; set; } }
 
 	public partial class Resources : Java.Lang.Object
 	{
-		public DisplayMetrics DisplayMetrics { get { return new DisplayMetrics { WidthPixels = Android.App.Platform.ScreenWidth, HeightPixels = Android.App.Platform.ScreenHeight }; } }
-		public Configuration Configuration { get { return new Configuration { Orientation = Android.Content.PM.ScreenOrientation.Portrait }; } }
-		public string GetString (int id) { return Android.App.Platform.ResourceName ("String", id); }
-		public Android.Graphics.Drawables.Drawable GetDrawable (int id) { return new Android.Graphics.Drawables.Drawable (id); }
-		public int GetColor (int id) { return Android.App.Platform.ColorValue (id); }
+		public DisplayMetrics DisplayMetrics { get { return new DisplayMetrics (); } }
 	}
 }

@@ -17,11 +17,6 @@ namespace Android.Runtime
 		public bool IsApplication { get; set; }
 	}
 
-	[AttributeUsage (AttributeTargets.All)]
-	public class RegisterAttribute : Attribute
-	{
-		public RegisterAttribute (string name) { }
-	}
 }
 
 namespace Java.Lang
@@ -33,14 +28,6 @@ namespace Java.Lang
 		public IntPtr Handle { get { return IntPtr.Zero; } }
 		public void Dispose () { Dispose (true); }
 		protected virtual void Dispose (bool disposing) { }
-		public static implicit operator Object (string value) { return new JavaString (value); }
-	}
-
-	public class JavaString : Object
-	{
-		readonly string value;
-		public JavaString (string value) { this.value = value; }
-		public override string ToString () { return value; }
 	}
 
 	public class Throwable : System.Exception
@@ -63,14 +50,6 @@ namespace Java.Lang
 
 	public class UnsupportedOperationException : RuntimeException { }
 
-	public interface IRunnable { void Run (); }
-
-	public class Runnable : Object, IRunnable
-	{
-		readonly Action action;
-		public Runnable (Action action) { this.action = action; }
-		public void Run () { action (); }
-	}
 }
 
 namespace Java.IO
@@ -85,7 +64,6 @@ namespace Java.IO
 	{
 		public File (string path) { AbsolutePath = path; }
 		public string AbsolutePath { get; }
-		public string Path { get { return AbsolutePath; } }
 		public bool Exists () { return System.IO.File.Exists (AbsolutePath) || System.IO.Directory.Exists (AbsolutePath); }
 		public bool CreateNewFile ()
 		{

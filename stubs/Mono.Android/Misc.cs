@@ -18,15 +18,10 @@ namespace Android.OS
 		public void Put (string key, object value) { lock (values) { values [key] = value; } }
 		public object Get (string key) { lock (values) { object v; return values.TryGetValue (key, out v) ? v : null; } }
 		public void PutString (string key, string value) { Put (key, value); }
-		public void PutInt (string key, int value) { Put (key, value); }
-		public void PutBoolean (string key, bool value) { Put (key, value); }
 		public string GetString (string key) { return Get (key)?.ToString (); }
-		public int GetInt (string key) { return Get (key) is int i ? i : 0; }
-		public bool GetBoolean (string key) { return Get (key) is bool b && b; }
 		public bool ContainsKey (string key) { lock (values) { return values.ContainsKey (key); } }
 		public ICollection<string> KeySet () { lock (values) { return values.Keys.ToList (); } }
 		public void PutAll (Bundle other) { foreach (string key in other.KeySet ()) { Put (key, other.Get (key)); } }
-		public int Size () { lock (values) { return values.Count; } }
 	}
 
 	/// <summary>
@@ -51,16 +46,6 @@ namespace Android.OS
 		}
 	}
 
-	public class Handler : Java.Lang.Object
-	{
-		public bool Post (System.Action action) { Platform.Post (action); return true; }
-		public bool PostDelayed (System.Action action, long delayMillis)
-		{
-			new Timer (_ => Platform.Post (action), null, delayMillis, Timeout.Infinite);
-			return true;
-		}
-	}
-
 	public enum WakeLockFlags { Partial = 1, Full = 26 }
 
 	public class PowerManager : Java.Lang.Object
@@ -70,22 +55,11 @@ namespace Android.OS
 
 		public class WakeLock : Java.Lang.Object
 		{
-			public bool IsHeld { get; private set; }
-			public void Acquire () { IsHeld = true; }
-			public void Release () { IsHeld = false; }
+			public void Acquire () { }
+			public void Release () { }
 		}
 	}
 
-	public static class Build
-	{
-		public static string Model = "Device";
-		public static class VERSION { public static int SdkInt = 19; public static string Release = "4.4"; }
-	}
-
-	public static class Environment
-	{
-		public static Java.IO.File ExternalStorageDirectory { get { return new Java.IO.File (Platform.DataFolder); } }
-	}
 }
 
 namespace Android.Text
@@ -97,12 +71,6 @@ namespace Android.Text
 	{
 		public AfterTextChangedEventArgs (string text) { Editable = text; }
 		public string Editable { get; }
-	}
-
-	public class TextChangedEventArgs : EventArgs
-	{
-		public TextChangedEventArgs (string text) { Text = text; }
-		public IEnumerable<char> Text { get; }
 	}
 
 	public class TextPaint : Android.Graphics.Paint
@@ -117,17 +85,12 @@ namespace Android.Text
 		public void Draw (Android.Graphics.Canvas canvas) { canvas.DrawText (text, 0, 0, null); }
 	}
 
-	public static class Html
-	{
-		public static string FromHtml (string source) { return System.Text.RegularExpressions.Regex.Replace (source ?? "", "<[^>]*>", ""); }
-	}
 }
 
 namespace Android.Text.Method
 {
 	public interface IMovementMethod { }
 	public class ScrollingMovementMethod : Java.Lang.Object, IMovementMethod { }
-	public class LinkMovementMethod : Java.Lang.Object, IMovementMethod { public static IMovementMethod Instance { get { return new LinkMovementMethod (); } } }
 }
 
 namespace Android.Text.Format
@@ -151,7 +114,6 @@ namespace Android.Locations
 		public string Provider { get; }
 		public double Latitude { get; set; }
 		public double Longitude { get; set; }
-		public float Accuracy { get; set; }
 
 		/// <summary>
 		/// Great-circle distance in metres on a sphere of the Earth's mean radius.
@@ -178,20 +140,15 @@ namespace Android.Locations
 	public class LocationManager : Java.Lang.Object
 	{
 		public const string NetworkProvider = "network";
-		public const string GpsProvider = "gps";
 		readonly List<ILocationListener> listeners = new List<ILocationListener> ();
-		Location last;
 
 		public IList<string> GetProviders (Criteria criteria, bool enabledOnly) { return new List<string> { NetworkProvider }; }
-		public string GetBestProvider (Criteria criteria, bool enabledOnly) { return NetworkProvider; }
-		public bool IsProviderEnabled (string provider) { return true; }
-		public Location GetLastKnownLocation (string provider) { return last; }
 		public void RequestLocationUpdates (string provider, long minTime, float minDistance, ILocationListener listener) { lock (listeners) { if (!listeners.Contains (listener)) { listeners.Add (listener); } } }
 		public void RemoveUpdates (ILocationListener listener) { lock (listeners) { listeners.Remove (listener); } }
 
 		public void SetLocation (double latitude, double longitude)
 		{
-			last = new Location (NetworkProvider) { Latitude = latitude, Longitude = longitude };
+			Location last = new Location (NetworkProvider) { Latitude = latitude, Longitude = longitude };
 			List<ILocationListener> now;
 			lock (listeners) { now = listeners.ToList (); }
 			foreach (ILocationListener listener in now) {
@@ -208,19 +165,13 @@ namespace Android.Net
 		readonly string value;
 		Uri (string value) { this.value = value; }
 		public static Uri Parse (string value) { return new Uri (value); }
-		public static Uri FromFile (Java.IO.File file) { return new Uri ("file://" + file.AbsolutePath); }
-		public string Scheme { get { int colon = value.IndexOf (':'); return colon < 0 ? null : value.Substring (0, colon); } }
 		public override string ToString () { return value; }
 	}
 
 	public class NetworkInfo : Java.Lang.Object
 	{
 		public bool IsConnected { get; set; }
-		public bool IsAvailable { get { return IsConnected; } }
-		public ConnectivityType Type { get { return ConnectivityType.Wifi; } }
 	}
-
-	public enum ConnectivityType { Mobile = 0, Wifi = 1 }
 
 	public class ConnectivityManager : Java.Lang.Object
 	{
@@ -244,8 +195,7 @@ namespace Java.Lang
 {
 	public class Class : Object
 	{
-		public Type Type { get; private set; }
-		public static Class FromType (Type type) { return new Class { Type = type }; }
+		public static Class FromType (Type type) { return new Class (); }
 	}
 }
 
@@ -270,7 +220,6 @@ namespace Android.Support.V4.App
 			public Builder SetAutoCancel (bool autoCancel) { notification.Flags |= autoCancel ? NotificationFlags.AutoCancel : 0; return this; }
 			public Builder SetContentTitle (string title) { notification.Title = title; return this; }
 			public Builder SetContentText (string text) { notification.Text = text; return this; }
-			public Builder SetTicker (string text) { notification.Ticker = text; return this; }
 			public Builder SetContentIntent (PendingIntent intent) { notification.ContentIntent = intent; return this; }
 			public Builder SetDefaults (int defaults) { notification.Defaults = (NotificationDefaults)defaults; return this; }
 			public Notification Build () { return notification; }

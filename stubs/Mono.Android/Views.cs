@@ -21,14 +21,6 @@ namespace Android.Util
 
 	public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3 }
 
-	public static class Log
-	{
-		public static int Debug (string tag, string message) { Console.WriteLine (tag + ": " + message); return 0; }
-		public static int Info (string tag, string message) { return Debug (tag, message); }
-		public static int Error (string tag, string message) { return Debug (tag, message); }
-		public static int Warn (string tag, string message) { return Debug (tag, message); }
-	}
-
 	public class TypedValue
 	{
 		public static float ApplyDimension (ComplexUnitType unit, float value, Android.Content.Res.DisplayMetrics metrics) { return value * metrics.Density; }
@@ -39,10 +31,7 @@ namespace Android.Views
 {
 	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 	public enum Keycode { Back = 4, Menu = 82, Home = 3, Enter = 66 }
-	public enum GravityFlags { Center = 17, CenterVertical = 16, CenterHorizontal = 1, Left = 3, Right = 5, Top = 48, Bottom = 80 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
-	public enum WindowManagerFlags { Fullscreen = 1024, KeepScreenOn = 128 }
-	public enum SoftInput { StateHidden = 2, AdjustPan = 32, AdjustResize = 16 }
 
 	public class KeyEvent : Java.Lang.Object
 	{
@@ -58,8 +47,6 @@ namespace Android.Views
 		public MotionEventActions Action { get; }
 		public float RawX { get; }
 		public float RawY { get; }
-		public float GetX () { return RawX; }
-		public float GetY () { return RawY; }
 	}
 
 	public interface IMenu { }
@@ -69,7 +56,6 @@ namespace Android.Views
 	{
 		public int Width { get { return Platform.ScreenWidth; } }
 		public int Height { get { return Platform.ScreenHeight; } }
-		public void GetMetrics (Android.Content.Res.DisplayMetrics metrics) { metrics.WidthPixels = Width; metrics.HeightPixels = Height; }
 	}
 
 	public interface IWindowManager { Display DefaultDisplay { get; } }
@@ -77,13 +63,6 @@ namespace Android.Views
 	public class WindowManager : Java.Lang.Object, IWindowManager
 	{
 		public Display DefaultDisplay { get { return new Display (); } }
-	}
-
-	public class Window : Java.Lang.Object
-	{
-		public void SetSoftInputMode (SoftInput mode) { }
-		public void AddFlags (WindowManagerFlags flags) { }
-		public void SetFlags (WindowManagerFlags flags, WindowManagerFlags mask) { }
 	}
 
 	public class View : Java.Lang.Object
@@ -99,27 +78,16 @@ namespace Android.Views
 		public ViewStates Visibility { get; set; }
 		public IViewParent Parent { get; internal set; }
 		public bool Enabled { get; set; } = true;
-		public bool Focusable { get; set; } = true;
-		public bool Clickable { get; set; } = true;
 		public bool IsFocused { get; private set; }
 		public object Tag { get; set; }
 		public int BackgroundResource { get; private set; }
-		public Android.Graphics.Drawables.Drawable Background { get; set; }
 		public Android.Views.Animations.Animation Animation { get; private set; }
-		public float Alpha { get; set; } = 1f;
-		public float TranslationX { get; set; }
-		public float TranslationY { get; set; }
-		public int ScrollX { get; private set; }
-		public int ScrollY { get; private set; }
 		public Java.Lang.Object WindowToken { get { return null; } }
 		public virtual int Width { get { return Measure (LayoutParameters == null ? -1 : LayoutParameters.Width, true); } }
 		public virtual int Height { get { return Measure (LayoutParameters == null ? -1 : LayoutParameters.Height, false); } }
 		public int MeasuredWidth { get { return Width; } }
 		public int MeasuredHeight { get { return Height; } }
-		public int Left { get { return LayoutParameters is ViewGroup.MarginLayoutParams m ? m.LeftMargin : 0; } }
-		public int Top { get { return LayoutParameters is ViewGroup.MarginLayoutParams m ? m.TopMargin : 0; } }
 		public Android.Content.Res.Resources Resources { get { return Platform.Resources; } }
-		public View RootView { get { View v = this; while (v.Parent is View p) { v = p; } return v; } }
 
 		int Measure (int size, bool width)
 		{
@@ -133,12 +101,8 @@ namespace Android.Views
 		}
 
 		public event EventHandler Click;
-		public event EventHandler<LongClickEventArgs> LongClick;
 		public event EventHandler<TouchEventArgs> Touch;
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
-		public event EventHandler<KeyEventArgs> KeyPress;
-
-		public bool HasClickHandler { get { return Click != null; } }
 
 		/// <summary>
 		/// A tap as the device makes it; false when the view takes no clicks.
@@ -152,28 +116,20 @@ namespace Android.Views
 			return true;
 		}
 
-		public bool PerformLongClick () { if (LongClick == null) { return false; } LongClick (this, new LongClickEventArgs (true)); return true; }
-
 		public virtual bool DispatchTouchEvent (MotionEvent e)
 		{
-			if (Touch != null) {
-				TouchEventArgs args = new TouchEventArgs (true, e);
-				Touch (this, args);
-				return args.Handled;
+			if (Touch == null) {
+				return false;
 			}
-			return OnTouchEvent (e);
+			TouchEventArgs args = new TouchEventArgs (true, e);
+			Touch (this, args);
+			return args.Handled;
 		}
-
-		public virtual bool OnTouchEvent (MotionEvent e) { return false; }
 
 		public T FindViewById<T> (int id) where T : View { return (T)FindViewById (id); }
 		public virtual View FindViewById (int id) { return Id == id ? this : null; }
 
 		public virtual void Invalidate () { }
-		public void PostInvalidate () { Platform.RunOnUi (Invalidate); }
-		public void RequestLayout () { }
-		public bool Post (System.Action action) { Platform.Post (action); return true; }
-		public bool PostDelayed (System.Action action, long delay) { Platform.Post (action); return true; }
 
 		/// <summary>
 		/// Called by the device once per frame for each visible view.
@@ -181,22 +137,13 @@ namespace Android.Views
 		public void Draw (Android.Graphics.Canvas canvas) { OnDraw (canvas); }
 		protected virtual void OnDraw (Android.Graphics.Canvas canvas) { }
 		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec) { }
-		protected virtual void OnSizeChanged (int w, int h, int oldw, int oldh) { }
-		protected virtual void OnLayout (bool changed, int left, int top, int right, int bottom) { }
 		protected void SetMeasuredDimension (int width, int height) { }
 
 		public void SetBackgroundResource (int resid) { Platform.DrawableFile (resid); BackgroundResource = resid; }
 		public void SetBackgroundColor (Android.Graphics.Color color) { }
-		public void SetBackgroundDrawable (Android.Graphics.Drawables.Drawable drawable) { Background = drawable; }
-		public void SetPadding (int left, int top, int right, int bottom) { }
-		public void SetOnTouchListener (IOnTouchListener listener) { }
-		public void SetMinimumHeight (int h) { }
 		public bool WillNotDraw { get; private set; }
 		public void SetWillNotDraw (bool willNotDraw) { WillNotDraw = willNotDraw; }
 		public int[] GetDrawableState () { return new int[0]; }
-		public void SetMinimumWidth (int w) { }
-		public void ScrollTo (int x, int y) { ScrollX = x; ScrollY = y; }
-		public void ScrollBy (int x, int y) { ScrollX += x; ScrollY += y; }
 
 		public void ClearFocus () { if (IsFocused) { IsFocused = false; FocusChange?.Invoke (this, new FocusChangeEventArgs (true, false)); } }
 		public bool RequestFocus () { if (!IsFocused) { IsFocused = true; FocusChange?.Invoke (this, new FocusChangeEventArgs (true, true)); } return true; }
@@ -215,12 +162,6 @@ namespace Android.Views
 
 		public virtual void ClearAnimation () { Animation = null; }
 
-		public class LongClickEventArgs : EventArgs
-		{
-			public LongClickEventArgs (bool handled) { Handled = handled; }
-			public bool Handled { get; set; }
-		}
-
 		public class TouchEventArgs : EventArgs
 		{
 			public TouchEventArgs (bool handled, MotionEvent e) { Handled = handled; Event = e; }
@@ -235,24 +176,11 @@ namespace Android.Views
 			public bool HasFocus { get; }
 		}
 
-		public class KeyEventArgs : EventArgs
-		{
-			public KeyEventArgs (bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
-			public bool Handled { get; set; }
-			public Keycode KeyCode { get; }
-			public KeyEvent Event { get; }
-		}
-
-		public interface IOnTouchListener { bool OnTouch (View v, MotionEvent e); }
-
 		public static class MeasureSpec
 		{
 			public static int GetSize (int spec) { return spec; }
-			public static int MakeMeasureSpec (int size, MeasureSpecMode mode) { return size; }
 		}
 	}
-
-	public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
 
 	public interface IViewParent { }
 
@@ -279,7 +207,6 @@ namespace Android.Views
 
 		public virtual void AddView (View child) { AddView (child, -1); }
 		public virtual void AddView (View child, LayoutParams layoutParams) { child.LayoutParameters = layoutParams; AddView (child, -1); }
-		public virtual void AddView (View child, int width, int height) { AddView (child, new LayoutParams (width, height)); }
 
 		public virtual void AddView (View child, int index)
 		{
@@ -312,7 +239,6 @@ namespace Android.Views
 			children.Clear ();
 		}
 
-		public void RemoveViewAt (int index) { RemoveView (children [index]); }
 
 		public override View FindViewById (int id)
 		{
@@ -486,56 +412,37 @@ namespace Android.Views.Animations
 {
 	public interface IInterpolator { }
 	public class AccelerateInterpolator : Java.Lang.Object, IInterpolator { public AccelerateInterpolator () { } public AccelerateInterpolator (float factor) { } }
-	public class DecelerateInterpolator : Java.Lang.Object, IInterpolator { public DecelerateInterpolator () { } public DecelerateInterpolator (float factor) { } }
 	public class LinearInterpolator : Java.Lang.Object, IInterpolator { }
-	public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator { }
 
 	public class Animation : Java.Lang.Object
 	{
 		public IInterpolator Interpolator { get; set; }
 		public long Duration { get; set; }
 		public bool FillAfter { get; set; }
-		public bool FillEnabled { get; set; }
-		public long StartOffset { get; set; }
-		public int RepeatCount { get; set; }
 		public event EventHandler<AnimationStartEventArgs> AnimationStart;
 		public event EventHandler<AnimationEndEventArgs> AnimationEnd;
-		public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
 		internal void RaiseStart () { AnimationStart?.Invoke (this, new AnimationStartEventArgs (this)); }
 		internal void RaiseEnd () { AnimationEnd?.Invoke (this, new AnimationEndEventArgs (this)); }
 
 		public class AnimationStartEventArgs : EventArgs { public AnimationStartEventArgs (Animation a) { Animation = a; } public Animation Animation { get; } }
 		public class AnimationEndEventArgs : EventArgs { public AnimationEndEventArgs (Animation a) { Animation = a; } public Animation Animation { get; } }
-		public class AnimationRepeatEventArgs : EventArgs { public AnimationRepeatEventArgs (Animation a) { Animation = a; } public Animation Animation { get; } }
 	}
 
 	public class TranslateAnimation : Animation
 	{
-		public TranslateAnimation (float fromX, float toX, float fromY, float toY) { ToXDelta = toX; ToYDelta = toY; }
-		public float ToXDelta { get; }
-		public float ToYDelta { get; }
+		public TranslateAnimation (float fromX, float toX, float fromY, float toY) { }
 	}
 
-	public class AlphaAnimation : Animation { public AlphaAnimation (float from, float to) { } }
-	public class RotateAnimation : Animation { public RotateAnimation (float from, float to) { } }
-
-	public static class AnimationUtils
-	{
-		public static Animation LoadAnimation (Context context, int id) { return new Animation (); }
-	}
 }
 
 namespace Android.Views.InputMethods
 {
 	public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
 	public enum ShowFlags { Implicit = 1, Forced = 2 }
-	public enum ShowSoftInputFlags { None = 0, Implicit = 1 }
-	public enum ImeAction { Done = 6, Next = 5 }
 
 	public class InputMethodManager : Java.Lang.Object
 	{
 		public bool HideSoftInputFromWindow (Java.Lang.Object token, HideSoftInputFlags flags) { return true; }
 		public bool ShowSoftInput (View view, ShowFlags flags) { return true; }
-		public void ToggleSoftInput (ShowFlags show, HideSoftInputFlags hide) { }
 	}
 }

@@ -10,7 +10,6 @@ using Android.Views;
 namespace Android.Widget
 {
 	public enum Orientation { Horizontal = 0, Vertical = 1 }
-	public enum ToastLength { Short = 0, Long = 1 }
 
 	public class TextView : View
 	{
@@ -35,18 +34,9 @@ namespace Android.Widget
 		public float TextSize { get; private set; } = 14;
 		public Android.Graphics.Typeface Typeface { get; set; }
 		public Android.Text.InputTypes InputType { get; set; }
-		public GravityFlags Gravity { get; set; }
 		public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
-		public string Hint { get; set; }
 		public int CurrentTextColor { get; private set; }
 		public void SetTextSize (ComplexUnitType unit, float size) { TextSize = size; }
-		public void SetTextColor (Android.Graphics.Color color) { CurrentTextColor = color.ToArgb (); }
-		public void SetTypeface (Android.Graphics.Typeface typeface, Android.Graphics.TypefaceStyle style) { Typeface = typeface; }
-		public void SetText (string value, BufferType type) { Text = value; }
-		public void SetMaxLines (int lines) { }
-		public void SetSingleLine (bool single) { }
-		public void SetLines (int lines) { }
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
 	}
 
 	/// <summary>
@@ -58,12 +48,9 @@ namespace Android.Widget
 		public EditText (Context context) : base (context) { }
 		public EditText (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public event EventHandler<Android.Text.AfterTextChangedEventArgs> AfterTextChanged;
-		public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
-		public int SelectionStart { get; private set; }
-		public void SetSelection (int index) { SelectionStart = index; }
+		public void SetSelection (int index) { }
 		protected override void OnTextSet ()
 		{
-			TextChanged?.Invoke (this, new Android.Text.TextChangedEventArgs (Text));
 			if (!changing && AfterTextChanged != null) {
 				changing = true;
 				try {
@@ -79,12 +66,6 @@ namespace Android.Widget
 	{
 		public Button (Context context) : base (context) { }
 		public Button (Context context, IAttributeSet attrs) : base (context, attrs) { }
-	}
-
-	public class CheckBox : Button
-	{
-		public CheckBox (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public bool Checked { get; set; }
 	}
 
 	public class ImageView : View
@@ -103,19 +84,7 @@ namespace Android.Widget
 		public void SetImageBitmap (Android.Graphics.Bitmap bitmap) { Bitmap = bitmap; Image = bitmap == null ? null : "bitmap " + bitmap.Width + "x" + bitmap.Height; }
 		public void SetImageDrawable (Android.Graphics.Drawables.Drawable drawable) { Image = drawable == null ? null : drawable.ToString (); Bitmap = (drawable as Android.Graphics.Drawables.BitmapDrawable)?.Bitmap; }
 		public void SetScaleType (ScaleType type) { }
-		public void SetAdjustViewBounds (bool adjust) { }
 		public enum ScaleType { Center = 5, CenterCrop = 6, CenterInside = 7, FitCenter = 3, FitXy = 1, Matrix = 0 }
-	}
-
-	public class ImageButton : ImageView
-	{
-		public ImageButton (Context context, IAttributeSet attrs) : base (context, attrs) { }
-	}
-
-	public class ProgressBar : View
-	{
-		public ProgressBar (Context context) : base (context) { }
-		public ProgressBar (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class RatingBar : View
@@ -123,8 +92,6 @@ namespace Android.Widget
 		public RatingBar (Context context) : base (context) { }
 		public RatingBar (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public float Rating { get; set; }
-		public int NumStars { get; set; } = 5;
-		public float StepSize { get; set; } = 1;
 	}
 
 	public class DatePicker : FrameLayout
@@ -132,10 +99,6 @@ namespace Android.Widget
 		public DatePicker (Context context) : base (context) { }
 		public DatePicker (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public DateTime DateTime { get; set; } = DateTime.Today;
-		public int Year { get { return DateTime.Year; } }
-		public int Month { get { return DateTime.Month - 1; } }
-		public int DayOfMonth { get { return DateTime.Day; } }
-		public void UpdateDate (int year, int month, int day) { DateTime = new DateTime (year, month + 1, day); }
 	}
 
 	public class FrameLayout : ViewGroup
@@ -148,9 +111,7 @@ namespace Android.Widget
 		public new class LayoutParams : MarginLayoutParams
 		{
 			public LayoutParams (int width, int height) : base (width, height) { }
-			public LayoutParams (int width, int height, GravityFlags gravity) : base (width, height) { Gravity = gravity; }
 			public LayoutParams (ViewGroup.LayoutParams source) : base (source) { }
-			public GravityFlags Gravity { get; set; }
 		}
 	}
 
@@ -164,15 +125,10 @@ namespace Android.Widget
 
 		public new class LayoutParams : MarginLayoutParams
 		{
-			public readonly Dictionary<LayoutRules, int> Rules = new Dictionary<LayoutRules, int> ();
 			public LayoutParams (int width, int height) : base (width, height) { }
 			public LayoutParams (ViewGroup.LayoutParams source) : base (source) { }
-			public void AddRule (LayoutRules verb) { Rules [verb] = -1; }
-			public void AddRule (LayoutRules verb, int anchor) { Rules [verb] = anchor; }
 		}
 	}
-
-	public enum LayoutRules { LeftOf = 0, RightOf = 1, Above = 2, Below = 3, AlignParentLeft = 9, AlignParentTop = 10, AlignParentRight = 11, AlignParentBottom = 12, CenterInParent = 13, CenterHorizontal = 14, CenterVertical = 15 }
 
 	public class LinearLayout : ViewGroup
 	{
@@ -180,24 +136,13 @@ namespace Android.Widget
 		public LinearLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public LinearLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public Orientation Orientation { get; set; }
-		public GravityFlags Gravity { get; set; }
-		public void SetGravity (GravityFlags gravity) { Gravity = gravity; }
 		public override ViewGroup.LayoutParams GenerateLayoutParams (ViewGroup.LayoutParams source) { return new LayoutParams (source); }
 
 		public new class LayoutParams : MarginLayoutParams
 		{
 			public LayoutParams (int width, int height) : base (width, height) { }
-			public LayoutParams (int width, int height, float weight) : base (width, height) { Weight = weight; }
 			public LayoutParams (ViewGroup.LayoutParams source) : base (source) { }
-			public float Weight { get; set; }
-			public GravityFlags Gravity { get; set; }
 		}
-	}
-
-	public class ScrollView : FrameLayout
-	{
-		public ScrollView (Context context) : base (context) { }
-		public ScrollView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class HorizontalScrollView : FrameLayout
@@ -206,18 +151,13 @@ namespace Android.Widget
 		public HorizontalScrollView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public HorizontalScrollView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public HorizontalScrollView (IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base (Platform.CurrentActivity) { }
-		public bool HorizontalScrollBarEnabled { get; set; }
-		public void SmoothScrollTo (int x, int y) { ScrollTo (x, y); }
 	}
 
-	public interface IAdapter
+	public interface IListAdapter
 	{
 		int Count { get; }
 		View GetView (int position, View convertView, ViewGroup parent);
-		long GetItemId (int position);
 	}
-
-	public interface IListAdapter : IAdapter { }
 
 	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
 	{
@@ -233,17 +173,6 @@ namespace Android.Widget
 	{
 		public abstract T this [int position] { get; }
 		public override Java.Lang.Object GetItem (int position) { return null; }
-	}
-
-	public class ArrayAdapter<T> : BaseAdapter<T>
-	{
-		readonly IList<T> items;
-		readonly Context context;
-		public ArrayAdapter (Context context, int resource, IList<T> items) { this.context = context; this.items = items; }
-		public override int Count { get { return items.Count; } }
-		public override T this [int position] { get { return items [position]; } }
-		public override long GetItemId (int position) { return position; }
-		public override View GetView (int position, View convertView, ViewGroup parent) { return new TextView (context) { Text = items [position]?.ToString () }; }
 	}
 
 	public class AdapterView : ViewGroup
@@ -268,10 +197,6 @@ namespace Android.Widget
 		public ListView (Context context) : base (context, null) { }
 		public ListView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public event EventHandler<ItemClickEventArgs> ItemClick;
-		public int DividerHeight { get; set; }
-		public Android.Graphics.Drawables.Drawable Divider { get; set; }
-		public bool ScrollingCacheEnabled { get; set; }
-		public Android.Graphics.Color CacheColorHint { get; set; }
 
 		public IListAdapter Adapter {
 			get { return adapter; }
@@ -299,8 +224,6 @@ namespace Android.Widget
 				if (row.Parent != null) {
 					((ViewGroup)row.Parent).RemoveView (row);
 				}
-				int position = i;
-				row.Tag = row.Tag;
 				AddView (row);
 			}
 		}
@@ -318,15 +241,8 @@ namespace Android.Widget
 		}
 
 		public int PositionOf (View row) { return new List<View> (Children).IndexOf (row); }
-		public void SetSelection (int position) { }
 	}
 
-	public class Toast : Java.Lang.Object
-	{
-		public string Text { get; private set; }
-		public static Toast MakeText (Context context, string text, ToastLength length) { return new Toast { Text = text }; }
-		public void Show () { Console.WriteLine ("Toast: " + Text); }
-	}
 }
 
 namespace Android.Webkit
@@ -335,18 +251,12 @@ namespace Android.Webkit
 	{
 		public virtual bool ShouldOverrideUrlLoading (WebView view, string url) { return false; }
 		public virtual void OnPageFinished (WebView view, string url) { }
-		public virtual void OnPageStarted (WebView view, string url, Android.Graphics.Bitmap favicon) { }
 	}
 
 	public class WebSettings : Java.Lang.Object
 	{
 		public bool JavaScriptEnabled { get; set; }
-		public bool BuiltInZoomControls { get; set; }
 		public bool PluginsEnabled { get; set; }
-		public bool LoadWithOverviewMode { get; set; }
-		public bool UseWideViewPort { get; set; }
-		public string DefaultTextEncodingName { get; set; }
-		public void SetSupportZoom (bool support) { }
 	}
 
 	/// <summary>
@@ -362,7 +272,6 @@ namespace Android.Webkit
 		public WebViewClient Client { get; private set; }
 		public void SetWebViewClient (WebViewClient client) { Client = client; }
 		public void LoadUrl (string url) { Url = url; Data = null; Client?.OnPageFinished (this, url); }
-		public void LoadData (string data, string mimeType, string encoding) { Data = data; Url = null; }
 		public void LoadDataWithBaseURL (string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Data = data; Url = null; }
 		public void SetBackgroundColor (int color) { }
 	}

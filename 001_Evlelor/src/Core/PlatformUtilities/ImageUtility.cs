@@ -14,7 +14,7 @@ namespace Evlelor.Core.PlatformUtilities
 		{
 			BitmapFactory.Options options = new BitmapFactory.Options ();
 			options.InPreferredConfig = Bitmap.Config.Argb8888;
-			return new BitmapDrawable (PlatformUtility.context.Resources, BitmapFactory.DecodeResource (PlatformUtility.context.Resources, drawable));
+			return new BitmapDrawable (PlatformUtility.context.Resources, BitmapFactory.DecodeResource (PlatformUtility.context.Resources, drawable, options));
 		}
 
 		/// <summary>
