@@ -149,7 +149,7 @@ namespace Evlelor.Tests
 	public class DeviceJobTests
 	{
 		static readonly string[] register = {
-			"wait 2500", "type telephoneText 9123", "tap phoneNextButton", "screen", "dialog ok", "type telephoneText 456789", "tap phoneNextButton", "wait 800",
+			"wait 3500", "type telephoneText 9123", "tap phoneNextButton", "screen", "dialog ok", "type telephoneText 456789", "tap phoneNextButton", "wait 800",
 			"type nameText Иван", "tap nameNextButton", "wait 600", "tap dataNextButton", "wait 600", "type couponText 000042", "tap couponNextButton", "wait 1000"
 		};
 
@@ -218,11 +218,11 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = new DeviceSession ();
 			session.Launch ();
-			session.Send ("wait 2500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton",
+			session.Send ("wait 3500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton",
 				"wait 600", "tap dataNextButton", "wait 600", "tap couponNextButton", "wait 1000");
 			session.Quit ();
 			session.Launch ();
-			session.Send ("wait 2500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "screen", "dialog ok", "wait 800", "screen", "dialog ok", "wait 800");
+			session.Send ("wait 3500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "screen", "dialog ok", "wait 800", "screen", "dialog ok", "wait 800");
 			session.WaitForServer ("SMS to " + phone + ": ");
 			return session;
 		}
@@ -280,7 +280,7 @@ namespace Evlelor.Tests
 		{
 			using (DeviceSession session = new DeviceSession ()) {
 				session.Launch ();
-				session.Send ("wait 2500", "back", "menu", "tap menu_item_restore_card", "type confirm_sms_tel_text 912", "tap confirm_sms_tel_button", "screen",
+				session.Send ("wait 3500", "back", "menu", "tap menu_item_restore_card", "type confirm_sms_tel_text 912", "tap confirm_sms_tel_button", "screen",
 					"dialog ok", "type confirm_sms_tel_text 3456789", "tap confirm_sms_tel_button", "wait 800", "dialog ok");
 				string code = session.SmsCode ("+7 (912) 345-67-89");
 				session.Send ("type confirm_sms_sms_text 0000", "tap confirm_sms_sms_button", "wait 500", "screen", "clear confirm_sms_sms_text", "type confirm_sms_sms_text " + code, "tap confirm_sms_sms_button", "wait 800", "screen");

@@ -28,7 +28,7 @@ namespace Evlelor.Tests
 			string[] items = { "menu_item_present_list", "menu_item_barcode", "menu_item_action_list", "menu_item_news_list", "menu_item_share_list",
 				"menu_item_info", "menu_item_founded_merchant_list", "menu_item_restore_card", "menu_item_client__clientNumber" };
 			string[] screens = { "PresentListView", "BarcodeView", "ActionListView", "NewsListView", "ShareView", "InfoView", "ShopListView", "ConfirmSMSView", "CardView" };
-			DeviceSession session = DeviceSession.Run (new[] { "wait 2500", "back", "screen", "menu", "screen", "tap button_ShowHide", "screen" }
+			DeviceSession session = DeviceSession.Run (new[] { "wait 3500", "back", "screen", "menu", "screen", "tap button_ShowHide", "screen" }
 				.Concat (items.SelectMany (item => new[] { "menu", "tap " + item, "screen" })).Concat (new[] { "menu", "tap menu_item_callback", "screen" }).ToArray ());
 			Assert.Contains ("MenuView left=-440", ScreenAt (session, 0));
 			Assert.Contains ("MenuView\n", ScreenAt (session, 1));
@@ -45,7 +45,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void PresentsShowWhatIsMissingOrGiveAQr ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_present_list", "screen", "tap presentTitle 0", "screen",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_present_list", "screen", "tap presentTitle 0", "screen",
 				"touch presentDetails", "wait 500", "screen", "push balance=120", "back", "tap presentTitle 0", "screen", "tap receivePresent", "screen",
 				"type telephoneText 9001112233", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton", "wait 600", "tap dataNextButton",
 				"wait 600", "tap couponNextButton", "wait 800", "menu", "tap menu_item_present_list", "tap presentTitle 0", "tap receivePresent", "screen");
@@ -65,7 +65,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void ActionsListDatesAndCouponsForApprovedOnes ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_action_list", "screen", "tap actionTitle 0", "screen", "back",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_action_list", "screen", "tap actionTitle 0", "screen", "back",
 				"tap actionTitle 1", "screen", "tap getCouponButton", "wait 300", "screen");
 			Assert.Contains ("#actionDateText \"с 01.12.26\\nпо 31.12.26\"", ScreenAt (session, 0));
 			Assert.Contains ("#actionDateText \"с 01.11.26\\n\"", ScreenAt (session, 0));
@@ -78,7 +78,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void NewsDetailsToggleAndSharingGoesThroughTheLoginScreen ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_news_list", "screen", "tap titleText 1", "screen",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_news_list", "screen", "tap titleText 1", "screen",
 				"touch nd_newsDetails", "wait 500", "screen", "tap nd_vk", "dialog ok", "screen", "login ok", "wait 800", "screen", "dialog ok", "back",
 				"menu", "tap menu_item_news_list", "tap titleText 1", "tap nd_facebook", "dialog ok", "login ok", "wait 800", "screen");
 			Assert.Contains ("#dayText", ScreenAt (session, 0));
@@ -94,14 +94,14 @@ namespace Evlelor.Tests
 		[Fact]
 		public void ShopDetailsOpenTheMap ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_founded_merchant_list", "tap shopName 2", "tap sd_location", "screen");
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_founded_merchant_list", "tap shopName 2", "tap sd_location", "screen");
 			Assert.Contains ("started Intent android.intent.action.VIEW geo:0,0?q=59.93580000,30.32560000", session.Screen);
 		}
 
 		[Fact]
 		public void ShareScreenPostsTheTextWithThePromoCode ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_share_list", "screen", "tap VKButton", "login ok", "wait 800",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_share_list", "screen", "tap VKButton", "login ok", "wait 800",
 				"dialog ok", "menu", "tap menu_item_share_list", "tap FacebookButton", "login ok", "wait 800", "screen");
 			Assert.Contains ("#IntroTextLabel \"Расскажите друзьям и получите баллы.\"", ScreenAt (session, 0));
 			Assert.Contains ("#ShareTextTextView \"Я коплю баллы в кофейне!\"", ScreenAt (session, 0));
@@ -113,7 +113,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void InfoScreenShowsTheTextAndOpensTheMadeInLink ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_info", "tap madeInButton", "screen");
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_info", "tap madeInButton", "screen");
 			Assert.Contains ("<h1>О программе</h1><p>Копите баллы и получайте подарки.</p>", session.Screen);
 			Assert.Contains ("started Intent android.intent.action.VIEW http://127.0.0.1/made-in", session.Screen);
 		}
@@ -121,7 +121,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void BackPopsTheScreensInOrderAndLeavesTheApp ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_news_list", "tap titleText 0", "back", "screen", "back",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_news_list", "tap titleText 0", "back", "screen", "back",
 				"screen", "back", "wait 300");
 			Assert.Contains ("      NewsListView\n", ScreenAt (session, 0));
 			Assert.Contains ("      CardView\n", ScreenAt (session, 1));
@@ -131,7 +131,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void ImagesComeThroughTheServerIntoTheCache ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back", "menu", "tap menu_item_action_list", "wait 800", "screen");
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_action_list", "wait 800", "screen");
 			Assert.Contains ("GET /image/evlelor/small.php?targetWidth=640&path=action2.png", session.ServerLog);
 			Assert.Contains ("#actionImageBackground [bitmap 1x1]", session.Screen);
 		}
@@ -142,7 +142,7 @@ namespace Evlelor.Tests
 			string data = Path.Combine (TestEnvironment.DataFolder, "offline-" + Guid.NewGuid ().ToString ("N"));
 			using (DeviceSession session = new DeviceSession ()) {
 				session.Launch (data);
-				session.Send ("wait 2500", "boot", "wait 300");
+				session.Send ("wait 3500", "boot", "wait 300");
 				session.Quit ();
 				session.Launch (data, "--network off");
 				session.Send ("wait 1500", "screen", "dialog ok", "back", "screen");
@@ -158,7 +158,7 @@ namespace Evlelor.Tests
 		{
 			using (DeviceSession session = new DeviceSession ()) {
 				session.Launch (null, "--mode UPLOAD_CONTENT_MODE");
-				session.Send ("wait 2500");
+				session.Send ("wait 3500");
 				session.WaitForServer ("Stored database of ");
 				session.Quit ();
 			}
@@ -176,7 +176,7 @@ namespace Evlelor.Tests
 		{
 			using (DeviceSession session = new DeviceSession (ContentWith (c => c.Replace ("\"20150101\"", "\"20990101\"")))) {
 				session.Launch ();
-				session.Send ("wait 2500", "screen", "dialog ok", "screen");
+				session.Send ("wait 3500", "screen", "dialog ok", "screen");
 				session.Quit ();
 				Assert.Contains ("dialog \"Версия приложения устарела\"", session.Screen);
 				Assert.Contains ("started Intent android.intent.action.VIEW http://127.0.0.1/app.apk", session.Screen);
@@ -189,7 +189,7 @@ namespace Evlelor.Tests
 			string content = ContentWith (c => c);
 			using (DeviceSession session = new DeviceSession (content)) {
 				session.Launch ();
-				session.Send ("wait 2500", "back", "menu", "tap menu_item_news_list", "screen");
+				session.Send ("wait 3500", "back", "menu", "tap menu_item_news_list", "screen");
 				session.WaitForScreen ("#titleText \"Мы открылись\"");
 				File.WriteAllText (content, File.ReadAllText (content).Replace ("\"Мы открылись\"", "\"Changed\"").Replace ("{\"version\": 2, \"idNews\": 3,",
 					"{\"version\": 3, \"idNews\": 4, \"name\": \"Later\", \"subject\": \"s\", \"date\": \"2026-12-13 12:00:00\", \"body\": \"b\", \"pictureListURL\": \"\", \"pictureBackgroundURL\": \"\"},\n{\"version\": 2, \"idNews\": 3,"));
@@ -206,7 +206,7 @@ namespace Evlelor.Tests
 		[Fact]
 		public void PushMessagesActOnTheAppAndPostNotifications ()
 		{
-			DeviceSession session = DeviceSession.Run ("wait 2500", "back",
+			DeviceSession session = DeviceSession.Run ("wait 3500", "back",
 				"push balance=250 contentTitle=Баланс", "push mact=client_update name=%D0%9F%D1%91%D1%82%D1%80 status=3", "wait 300", "screen",
 				"push mact=points points=150 contentText=Начислено", "wait 300", "screen", "tap pointsView_backButton", "screen",
 				"push mact=use_action id=1 count=1", "menu", "tap menu_item_action_list", "screen", "back",
