@@ -88,6 +88,16 @@ namespace Evlelor.Tests
 			throw new TimeoutException ("no \"" + text + "\" in\n" + output);
 		}
 
+		/// <summary>
+		/// What the Nth "screen" command printed, up to the next command.
+		/// </summary>
+		public string ScreenAt (int index)
+		{
+			string part = Screen.Split (new[] { "> screen" }, StringSplitOptions.None) [index + 1];
+			int next = part.IndexOf ("\n> ", StringComparison.Ordinal);
+			return next < 0 ? part : part.Substring (0, next);
+		}
+
 		public string WaitForServer (string text, int occurrence = 1) { return WaitFor (serverLog, text, occurrence); }
 
 		/// <summary>
@@ -194,10 +204,9 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = DeviceSession.Run (After ("pause", "resume", "wait 1500", "screen", "dialog ok", "screen", "dialog choose 0", "dialog ok", "wait 500",
 				"dialog choose 1", "dialog ok", "wait 800", "pause", "resume", "wait 1500", "screen"));
-			string[] screens = session.Screen.Split (new[] { "> screen" }, StringSplitOptions.None);
-			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", screens [screens.Length - 3]);
-			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", screens [screens.Length - 2]);
-			Assert.DoesNotContain ("dialog \"", screens [screens.Length - 1]);
+			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", session.ScreenAt (1));
+			Assert.Contains ("dialog \"Понравился ли вам кофе?\"", session.ScreenAt (2));
+			Assert.DoesNotContain ("dialog \"", session.ScreenAt (3));
 			Assert.Contains ("set_answer.php idClient=1 idQuestion=1 idAnswer=1", session.ServerLog);
 			Assert.Contains ("set_answer.php idClient=1 idQuestion=2 idAnswer=4", session.ServerLog);
 			Assert.Contains ("poll/end.php idClient=1 idPoll=1", session.ServerLog);

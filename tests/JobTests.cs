@@ -10,18 +10,6 @@ namespace Evlelor.Tests
 	/// </summary>
 	public class JobTests
 	{
-		/// <summary>
-		/// What the last "screen" before the given command showed... or after it: the output from
-		/// the Nth "> screen" on, up to the next command.
-		/// </summary>
-		static string ScreenAt (DeviceSession session, int index)
-		{
-			string[] parts = session.Screen.Split (new[] { "> screen" }, StringSplitOptions.None);
-			string part = parts [index + 1];
-			int next = part.IndexOf ("\n> ", StringComparison.Ordinal);
-			return next < 0 ? part : part.Substring (0, next);
-		}
-
 		[Fact]
 		public void SideMenuOpensClosesAndLeadsToEveryScreen ()
 		{
@@ -30,16 +18,16 @@ namespace Evlelor.Tests
 			string[] screens = { "PresentListView", "BarcodeView", "ActionListView", "NewsListView", "ShareView", "InfoView", "ShopListView", "ConfirmSMSView", "CardView" };
 			DeviceSession session = DeviceSession.Run (new[] { "wait 3500", "back", "screen", "menu", "screen", "tap button_ShowHide", "screen" }
 				.Concat (items.SelectMany (item => new[] { "menu", "tap " + item, "screen" })).Concat (new[] { "menu", "tap menu_item_callback", "screen" }).ToArray ());
-			Assert.Contains ("MenuView left=-440", ScreenAt (session, 0));
-			Assert.Contains ("MenuView\n", ScreenAt (session, 1));
-			Assert.Contains ("#menu_item_client_balance \"На вашем счету 0 баллов\"", ScreenAt (session, 1));
-			Assert.Contains ("#menu_item_client_name \"New Guest\"", ScreenAt (session, 1));
-			Assert.Contains ("MenuView left=-440", ScreenAt (session, 2));
+			Assert.Contains ("MenuView left=-440", session.ScreenAt (0));
+			Assert.Contains ("MenuView\n", session.ScreenAt (1));
+			Assert.Contains ("#menu_item_client_balance \"На вашем счету 0 баллов\"", session.ScreenAt (1));
+			Assert.Contains ("#menu_item_client_name \"New Guest\"", session.ScreenAt (1));
+			Assert.Contains ("MenuView left=-440", session.ScreenAt (2));
 			for (int i = 0; i < items.Length; i++) {
-				Assert.Contains ("      " + screens [i] + "\n", ScreenAt (session, 3 + i));
-				Assert.Contains ("MenuView left=-440", ScreenAt (session, 3 + i));
+				Assert.Contains ("      " + screens [i] + "\n", session.ScreenAt (3 + i));
+				Assert.Contains ("MenuView left=-440", session.ScreenAt (3 + i));
 			}
-			Assert.Contains ("started Intent android.intent.action.CALL tel:+74951112233", ScreenAt (session, 3 + items.Length));
+			Assert.Contains ("started Intent android.intent.action.CALL tel:+74951112233", session.ScreenAt (3 + items.Length));
 		}
 
 		[Fact]
@@ -49,16 +37,16 @@ namespace Evlelor.Tests
 				"touch presentDetails", "wait 500", "screen", "push balance=120", "back", "tap presentTitle 0", "screen", "tap receivePresent", "screen",
 				"type telephoneText 9001112233", "tap phoneNextButton", "wait 800", "type nameText Иван", "tap nameNextButton", "wait 600", "tap dataNextButton",
 				"wait 600", "tap couponNextButton", "wait 800", "menu", "tap menu_item_present_list", "tap presentTitle 0", "tap receivePresent", "screen");
-			Assert.Contains ("#presentTitle \"Торт\"", ScreenAt (session, 0));
-			Assert.Contains ("#presentInsufficientBalance \"Не хватает 100 баллов\"", ScreenAt (session, 1));
-			Assert.DoesNotContain ("receivePresent", ScreenAt (session, 1));
-			Assert.Contains ("#presentDescription \"Любой кофе\"", ScreenAt (session, 1));
-			Assert.Contains ("#presentDescription \"Любой кофе из меню бесплатно.\"", ScreenAt (session, 2));
-			Assert.Contains ("#receivePresent", ScreenAt (session, 3));
-			Assert.DoesNotContain ("presentInsufficientBalance", ScreenAt (session, 3));
-			Assert.Contains ("RegistrationView", ScreenAt (session, 4));
-			Assert.Contains ("BarcodeView", ScreenAt (session, 5));
-			Assert.Contains ("#barcodeQR [bitmap 250x250]", ScreenAt (session, 5));
+			Assert.Contains ("#presentTitle \"Торт\"", session.ScreenAt (0));
+			Assert.Contains ("#presentInsufficientBalance \"Не хватает 100 баллов\"", session.ScreenAt (1));
+			Assert.DoesNotContain ("receivePresent", session.ScreenAt (1));
+			Assert.Contains ("#presentDescription \"Любой кофе\"", session.ScreenAt (1));
+			Assert.Contains ("#presentDescription \"Любой кофе из меню бесплатно.\"", session.ScreenAt (2));
+			Assert.Contains ("#receivePresent", session.ScreenAt (3));
+			Assert.DoesNotContain ("presentInsufficientBalance", session.ScreenAt (3));
+			Assert.Contains ("RegistrationView", session.ScreenAt (4));
+			Assert.Contains ("BarcodeView", session.ScreenAt (5));
+			Assert.Contains ("#barcodeQR [bitmap 250x250]", session.ScreenAt (5));
 			Assert.Contains ("QR Content = 1;1;1;", session.Screen);
 		}
 
@@ -67,11 +55,11 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_action_list", "screen", "tap actionTitle 0", "screen", "back",
 				"tap actionTitle 1", "screen", "tap getCouponButton", "wait 300", "screen");
-			Assert.Contains ("#actionDateText \"с 01.12.26\\nпо 31.12.26\"", ScreenAt (session, 0));
-			Assert.Contains ("#actionDateText \"с 01.11.26\\n\"", ScreenAt (session, 0));
-			Assert.Contains ("#actionTitle \"Первый подарок\"", ScreenAt (session, 1));
-			Assert.DoesNotContain ("getCouponButton", ScreenAt (session, 1));
-			Assert.Contains ("#getCouponButton", ScreenAt (session, 2));
+			Assert.Contains ("#actionDateText \"с 01.12.26\\nпо 31.12.26\"", session.ScreenAt (0));
+			Assert.Contains ("#actionDateText \"с 01.11.26\\n\"", session.ScreenAt (0));
+			Assert.Contains ("#actionTitle \"Первый подарок\"", session.ScreenAt (1));
+			Assert.DoesNotContain ("getCouponButton", session.ScreenAt (1));
+			Assert.Contains ("#getCouponButton", session.ScreenAt (2));
 			Assert.Contains ("QR Content = 1;2;2;", session.Screen);
 		}
 
@@ -81,12 +69,12 @@ namespace Evlelor.Tests
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_news_list", "screen", "tap titleText 1", "screen",
 				"touch nd_newsDetails", "wait 500", "screen", "tap nd_vk", "dialog ok", "screen", "login ok", "wait 800", "screen", "dialog ok", "back",
 				"menu", "tap menu_item_news_list", "tap titleText 1", "tap nd_facebook", "dialog ok", "login ok", "wait 800", "screen");
-			Assert.Contains ("#dayText", ScreenAt (session, 0));
-			Assert.Contains ("#nd_text \"Глинтвейн и пряники\"", ScreenAt (session, 1));
-			Assert.Contains ("#nd_text \"С декабря в меню горячие напитки.\"", ScreenAt (session, 2));
-			Assert.Contains ("login screen: ", ScreenAt (session, 3));
+			Assert.Contains ("#dayText", session.ScreenAt (0));
+			Assert.Contains ("#nd_text \"Глинтвейн и пряники\"", session.ScreenAt (1));
+			Assert.Contains ("#nd_text \"С декабря в меню горячие напитки.\"", session.ScreenAt (2));
+			Assert.Contains ("login screen: ", session.ScreenAt (3));
 			Assert.Contains ("OAuth2Request POST https://api.vk.com/method/wall.post message=Зимнее меню", session.Screen);
-			Assert.Contains ("dialog \"Спасибо!\"", ScreenAt (session, 4));
+			Assert.Contains ("dialog \"Спасибо!\"", session.ScreenAt (4));
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=VK objectType=News objectId=2", session.ServerLog);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=Facebook objectType=News objectId=2", session.ServerLog);
 		}
@@ -103,8 +91,8 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_share_list", "screen", "tap VKButton", "login ok", "wait 800",
 				"dialog ok", "menu", "tap menu_item_share_list", "tap FacebookButton", "login ok", "wait 800", "screen");
-			Assert.Contains ("#IntroTextLabel \"Расскажите друзьям и получите баллы.\"", ScreenAt (session, 0));
-			Assert.Contains ("#ShareTextTextView \"Я коплю баллы в кофейне!\"", ScreenAt (session, 0));
+			Assert.Contains ("#IntroTextLabel \"Расскажите друзьям и получите баллы.\"", session.ScreenAt (0));
+			Assert.Contains ("#ShareTextTextView \"Я коплю баллы в кофейне!\"", session.ScreenAt (0));
 			Assert.Contains ("wall.post message=Я коплю баллы в кофейне!\n\n При регистрации введи код купона 000001", session.Screen);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=VK objectType=Application", session.ServerLog);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=Facebook objectType=Application", session.ServerLog);
@@ -123,8 +111,8 @@ namespace Evlelor.Tests
 		{
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_news_list", "tap titleText 0", "back", "screen", "back",
 				"screen", "back", "wait 300");
-			Assert.Contains ("      NewsListView\n", ScreenAt (session, 0));
-			Assert.Contains ("      CardView\n", ScreenAt (session, 1));
+			Assert.Contains ("      NewsListView\n", session.ScreenAt (0));
+			Assert.Contains ("      CardView\n", session.ScreenAt (1));
 			Assert.EndsWith ("exit\n", session.Screen);
 		}
 
@@ -196,7 +184,7 @@ namespace Evlelor.Tests
 				session.Send ("pause", "resume", "wait 1500", "back", "screen");
 				session.Quit ();
 				Assert.Contains ("changedFilteredData.php?db_version=2&idClient=1", session.ServerLog);
-				string refreshed = ScreenAt (session, 1);
+				string refreshed = session.ScreenAt (1);
 				Assert.Contains ("#titleText \"Later\"", refreshed);
 				Assert.Contains ("#titleText \"Мы открылись\"", refreshed);
 				Assert.DoesNotContain ("Changed", refreshed);
@@ -213,21 +201,21 @@ namespace Evlelor.Tests
 				"push mact=response id=7", "wait 300", "screen", "type dialog_ratingbar 4", "tap rank_dialog_button",
 				"push mact=show_action id=2", "wait 300", "screen", "push mact=show_present id=3", "wait 300", "screen", "push mact=show_news id=1", "wait 300", "screen",
 				"notification", "screen", "wait 3000", "screen");
-			Assert.Contains ("#cardView_clientBalance \"250 баллов\"", ScreenAt (session, 0));
-			Assert.Contains ("#cardView_clientName \"Pyotr\"", ScreenAt (session, 0));
-			Assert.Contains ("#card background=bg__card__status__3", ScreenAt (session, 0));
-			Assert.Contains ("notification \"Баланс\"", ScreenAt (session, 0));
-			Assert.Contains ("#pointsView_pointsText \"150\"", ScreenAt (session, 1));
-			Assert.Contains ("      CardView\n", ScreenAt (session, 2));
-			Assert.DoesNotContain ("Первый подарок", ScreenAt (session, 3));
-			Assert.Contains ("#rank_dialog_text1 \"Оцените обслуживание\"", ScreenAt (session, 4));
+			Assert.Contains ("#cardView_clientBalance \"250 баллов\"", session.ScreenAt (0));
+			Assert.Contains ("#cardView_clientName \"Pyotr\"", session.ScreenAt (0));
+			Assert.Contains ("#card background=bg__card__status__3", session.ScreenAt (0));
+			Assert.Contains ("notification \"Баланс\"", session.ScreenAt (0));
+			Assert.Contains ("#pointsView_pointsText \"150\"", session.ScreenAt (1));
+			Assert.Contains ("      CardView\n", session.ScreenAt (2));
+			Assert.DoesNotContain ("Первый подарок", session.ScreenAt (3));
+			Assert.Contains ("#rank_dialog_text1 \"Оцените обслуживание\"", session.ScreenAt (4));
 			Assert.Contains ("response.php idClient=1 idLog=7 grade=4", session.ServerLog);
 			Assert.Contains ("update.php idClient=1 androidDeviceToken=gcm-", session.ServerLog);
-			Assert.Contains ("#actionTitle \"Купон на десерт\"", ScreenAt (session, 5));
-			Assert.Contains ("#presentTitle \"Торт\"", ScreenAt (session, 6));
-			Assert.Contains ("#nd_title \"Мы открылись\"", ScreenAt (session, 7));
-			Assert.Contains ("activity Evlelor.App.SplashScreen", ScreenAt (session, 8));
-			Assert.Contains ("activity Evlelor.App.MainActivity\n  RelativeLayout\n    RelativeLayout #ContentView", ScreenAt (session, 9));
+			Assert.Contains ("#actionTitle \"Купон на десерт\"", session.ScreenAt (5));
+			Assert.Contains ("#presentTitle \"Торт\"", session.ScreenAt (6));
+			Assert.Contains ("#nd_title \"Мы открылись\"", session.ScreenAt (7));
+			Assert.Contains ("activity Evlelor.App.SplashScreen", session.ScreenAt (8));
+			Assert.Contains ("activity Evlelor.App.MainActivity\n  RelativeLayout\n    RelativeLayout #ContentView", session.ScreenAt (9));
 		}
 	}
 }
