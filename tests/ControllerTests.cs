@@ -90,10 +90,10 @@ namespace Evlelor.Tests
 
 			ClientService.ClientId = 8;
 			InterviewController.SetAnswer (20, 100);
-			Assert.Equal ("4", DBManager.GetScalar ("SELECT idPollClientAnswer FROM poll_client_answer WHERE idPollQuestion = 20"));
+			Assert.Equal ("-1", DBManager.GetScalar ("SELECT idPollClientAnswer FROM poll_client_answer WHERE idPollQuestion = 20"));
 			Assert.Equal (new[] { 21 }, InterviewController.GetInterview ().Questions.Select (q => q.Id));
 			InterviewController.SetAnswer (21, 102);
-			Assert.Equal ("8", DBManager.GetScalar ("SELECT idClient FROM poll_client_answer WHERE idPollClientAnswer = 3"));
+			Assert.Equal ("8", DBManager.GetScalar ("SELECT idClient FROM poll_client_answer WHERE idPollClientAnswer = -2"));
 			Assert.Null (InterviewController.GetInterview ());
 			DBManager.Execute ("DELETE FROM poll_client_answer");
 			InterviewController.SetAnswer (20, 100);
@@ -155,6 +155,7 @@ namespace Evlelor.Tests
 			GoodController.SortIndex = 3;
 			Assert.Equal (new[] { 3, 1 }, GoodController.SearchGoods ("fresh", 0).Select (g => g.Id));
 			Assert.Equal (new[] { 3 }, GoodController.SearchGoods ("fresh's", 0).Select (g => g.Id));
+			Assert.Empty (GoodController.SearchGoods ("fresh", 2));
 			Assert.Empty (GoodController.SearchGoods ("", 0));
 			GoodController.SortIndex = 1;
 

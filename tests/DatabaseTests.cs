@@ -31,6 +31,20 @@ namespace Evlelor.Tests
 		}
 
 		[Fact]
+		public void ParameterisedStatementLeavesTheSharedConnectionOpenForAReaderInUse ()
+		{
+			DBManager.Execute ("CREATE TABLE item (idItem integer primary key, name text)");
+			DBManager.Execute ("INSERT INTO item VALUES (1, 'a')");
+			DBManager.Execute ("INSERT INTO item VALUES (2, 'b')");
+			List<string> read = new List<string> ();
+			DBManager.ProcessResult ("SELECT name FROM item ORDER BY idItem", reader => {
+				read.Add (reader [0].ToString ());
+				DBManager.Execute ("UPDATE item SET name = @name WHERE idItem = 9", new Dictionary<string, object> { { "@name", "x" } }, false);
+			});
+			Assert.Equal (new List<string> { "a", "b" }, read);
+		}
+
+		[Fact]
 		public void AddColumnCreatesThenExtendsATable ()
 		{
 			Assert.False (DBMetaManager.IsTableExists ("item"));

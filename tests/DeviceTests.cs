@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -42,10 +40,7 @@ namespace Evlelor.Tests
 		/// </summary>
 		public DeviceSession (string contentFile = null)
 		{
-			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
-			probe.Start ();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop ();
+			port = TestEnvironment.FreePort ();
 			server = Start ("LoyaltyServer.exe", port + (contentFile == null ? "" : " \"" + contentFile + "\""), serverLog);
 			WaitFor (serverLog, "Loyalty server on");
 		}

@@ -1,9 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Json;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Evlelor.App;
 using Evlelor.Core;
@@ -22,10 +21,7 @@ namespace Evlelor.Tests
 
 		public ServerFixture ()
 		{
-			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
-			probe.Start ();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop ();
+			int port = TestEnvironment.FreePort ();
 			ContentFile = Path.Combine (TestEnvironment.DataFolder, "content.json");
 			File.Copy (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "content.json"), ContentFile, true);
 			Directory.CreateDirectory (Path.Combine (TestEnvironment.DataFolder, "images"));
@@ -95,6 +91,23 @@ namespace Evlelor.Tests
 			Register ();
 			Assert.Equal (1, ActionController.GetActionUsageCount (1));
 			Assert.DoesNotContain (ActionController.GetAllowedList (), a => a.IdAction == 1);
+		}
+
+		[Fact]
+		public void RegistrationSendsPointDecimalsAndFailsOnAnAnswerThatIsNotJson ()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			using (OneAnswerServer server = new OneAnswerServer ("<html>")) {
+				RemoteBusinessService.MAIN_LINK = server.Link;
+				Thread.CurrentThread.CurrentCulture = new CultureInfo ("ru-RU");
+				try {
+					Assert.False (RemoteBusinessService.ClientRegister (null, null, 55.75, 37.61));
+				} finally {
+					Thread.CurrentThread.CurrentCulture = culture;
+					RemoteBusinessService.MAIN_LINK = Configuration.MAIN_LINK;
+				}
+				Assert.Contains ("latitude=55.75&longitude=37.61&", server.LastRequest);
+			}
 		}
 
 		[Fact]

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Evlelor.Core;
 using Xunit;
 
@@ -50,6 +54,15 @@ namespace Evlelor.Tests
 			IPlatformUtility.Instance = Platform;
 		}
 
+		public static int FreePort ()
+		{
+			TcpListener probe = new TcpListener (IPAddress.Loopback, 0);
+			probe.Start ();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop ();
+			return port;
+		}
+
 		/// <summary>
 		/// Drops the tables a test fills, so it starts from none of them.
 		/// </summary>
@@ -59,6 +72,40 @@ namespace Evlelor.Tests
 			foreach (string table in tables) {
 				DBManager.Execute ("DROP TABLE IF EXISTS \"" + table + "\"");
 			}
+		}
+	}
+
+	/// <summary>
+	/// A server on loopback that gives every request the same answer and keeps the last body it got.
+	/// </summary>
+	public class OneAnswerServer : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener ();
+		public readonly string Link = "http://127.0.0.1:" + TestEnvironment.FreePort ();
+		public string LastRequest;
+
+		public OneAnswerServer (string answer)
+		{
+			listener.Prefixes.Add (Link + "/");
+			listener.Start ();
+			new Thread (() => {
+				try {
+					while (true) {
+						HttpListenerContext context = listener.GetContext ();
+						LastRequest = new StreamReader (context.Request.InputStream).ReadToEnd ();
+						byte[] body = Encoding.UTF8.GetBytes (answer);
+						context.Response.OutputStream.Write (body, 0, body.Length);
+						context.Response.Close ();
+					}
+				} catch (HttpListenerException) {
+				} catch (ObjectDisposedException) {
+				}
+			}) { IsBackground = true }.Start ();
+		}
+
+		public void Dispose ()
+		{
+			listener.Close ();
 		}
 	}
 }

@@ -69,40 +69,43 @@ namespace Evlelor.Core
         }
 
         /// <summary>
-        /// Returns the cached connection, reopening it if closed. This method does not take
-        /// DBLocker itself.
+        /// Returns the cached connection, reopening it if closed. It takes DBLocker, so two first
+        /// calls at once open one connection.
         /// </summary>
         public static SqliteConnection GetConnection()
         {
-            if (connection != null)
+            lock (DBLocker)
             {
-                if (connection.State == System.Data.ConnectionState.Closed)
+                if (connection != null)
                 {
-                    connection.Open();
+                    if (connection.State == System.Data.ConnectionState.Closed)
+                    {
+                        connection.Open();
+                    }
+                    return connection;
                 }
-                return connection;
-            }
-			bool initFill = !File.Exists(dbPath);
-			Console.WriteLine("DBCreateInProcess = " + IPlatformUtility.Instance.GetDefaultBool("DBCreateInProcess"));
-			// Данные устарели или при загрузке было прервано создание БД
-			if (initFill || IPlatformUtility.Instance.AppVersion != IPlatformUtility.Instance.CurrentVersion || IPlatformUtility.Instance.GetDefaultBool("DBCreateInProcess"))
-            {
-				RecreateDB(initFill);
-            }
-
-            // после перезагрузки
-            if (connection != null)
-            {
-                if (connection.State == System.Data.ConnectionState.Closed)
+				bool initFill = !File.Exists(dbPath);
+				Console.WriteLine("DBCreateInProcess = " + IPlatformUtility.Instance.GetDefaultBool("DBCreateInProcess"));
+				// Данные устарели или при загрузке было прервано создание БД
+				if (initFill || IPlatformUtility.Instance.AppVersion != IPlatformUtility.Instance.CurrentVersion || IPlatformUtility.Instance.GetDefaultBool("DBCreateInProcess"))
                 {
-                    connection.Open();
+					RecreateDB(initFill);
                 }
-                return connection;
-            }
-			SqliteConnection _connection = new SqliteConnection("Data Source=" + dbPath);
-			_connection.Open ();
 
-			return connection = _connection;
+                // после перезагрузки
+                if (connection != null)
+                {
+                    if (connection.State == System.Data.ConnectionState.Closed)
+                    {
+                        connection.Open();
+                    }
+                    return connection;
+                }
+				SqliteConnection _connection = new SqliteConnection("Data Source=" + dbPath);
+				_connection.Open ();
+
+				return connection = _connection;
+            }
         }
 
         public static void Execute(string sql)
@@ -186,9 +189,6 @@ namespace Evlelor.Core
 
 					command.Dispose();
 				}
-                // Closes the shared connection after each parameterised statement; the next
-                // GetConnection reopens it.
-                connection.Close();
 			}
             return success;
 		}

@@ -34,13 +34,12 @@ namespace Evlelor.Core
 
         /// <summary>
         /// If the table is missing, it is created with this single column; otherwise the column is
-        /// added if missing. Autoincrement depends on key and type "integer", not on the
-        /// autoIncrement argument.
+        /// added if missing. A key column is autoincremented when autoIncrement asks for it.
         /// </summary>
         public static void AddColumn(string table, string column, string type, bool key = false, bool autoIncrement = false, string defaultValue = null)
         {
         	string primaryKey = key ? "primary key" : string.Empty;
-        	string autoincr = (key && type == "integer") ? "autoincrement" : string.Empty;
+        	string autoincr = (key && autoIncrement) ? "autoincrement" : string.Empty;
         	string defaultVal = string.Empty;
 
             // Non-integer defaults go into the SQL as given. Integer defaults are quoted with

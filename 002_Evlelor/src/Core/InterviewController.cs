@@ -128,10 +128,9 @@ namespace Evlelor.Core
                 idMin = "-1";
             else {
                 int value = 0;
-                // If the minimum is positive, decrementing it gives a positive id, e.g. 5 becomes
-                // 4.
+                // A positive minimum (server ids only) counts as 0, so the local id is still -1.
                 int.TryParse (idMin, out value);
-                value--;
+                value = System.Math.Min (value, 0) - 1;
                 idMin = value.ToString ();
             }
 

@@ -54,10 +54,9 @@ namespace Evlelor.Core
             if (IPlatformUtility.Instance.Platform == "Android") {
                 param.Add("idAndroid", IPlatformUtility.Instance.DeviceId);
             }
-			// ToString follows the current culture, so the decimal separator depends on the device
-			// locale, e.g. "55,75" under a comma locale.
-			param.Add ("latitude", latitude.ToString ());
-			param.Add ("longitude", longitude.ToString ());
+			// The invariant culture keeps the decimal point whatever the device locale.
+			param.Add ("latitude", latitude.ToString (System.Globalization.CultureInfo.InvariantCulture));
+			param.Add ("longitude", longitude.ToString (System.Globalization.CultureInfo.InvariantCulture));
             // The flag is raised before the request starts. If it were raised after, a fast
             // callback could clear it first and the wait loop below would never end.
             onRegistratingClient = true;
@@ -372,13 +371,13 @@ namespace Evlelor.Core
         protected static JsonObject registratingClientResult = null;
 		/// <summary>
 		/// The callback always runs. It gets null when the response is missing or its status is not
-		/// "ok". If ExtractResponse throws, the callback receives the empty object created here and
-		/// the exception then propagates on the HTTP callback's thread.
+		/// "ok", and also when ExtractResponse throws; the exception then propagates on the HTTP
+		/// callback's thread.
 		/// </summary>
 		protected static void DoStandartUpdateRequestAsync (NameValueCollection nameValueCollection, string url, Action<JsonObject> callBack)
 		{
 			HttpUtil.PostAsync (url, nameValueCollection, delegate(byte[] response) {
-				JsonObject obj = new JsonObject ();
+				JsonObject obj = null;
 				try {
 					obj = ExtractResponse (response, false);
 				} catch (Exception e) {
@@ -426,7 +425,7 @@ namespace Evlelor.Core
 							EventsHandler.ReachedOnRiseMessage(null, "Действие выполнено", (string)jsonResult["message"]);
 						}
 					} else {
-						if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT) {
+						if (Evlelor.App.Configuration.CONFIGURATION_MODE == Evlelor.App.ConfigurationMode.DEVELOPMENT && jsonResult.ContainsKey ("message")) {
 							Console.WriteLine (jsonResult ["message"].ToString ());
 						}
 						if (showErrorMessage) {

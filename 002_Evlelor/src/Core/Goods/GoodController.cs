@@ -292,7 +292,7 @@ namespace Evlelor.Core.Goods
 		
 		/// <summary>
 		/// Quotes are doubled before the text goes into the LIKE patterns. Null or empty criteria
-		/// give an empty list.
+		/// give an empty list; a positive idCategory keeps only the goods of that category.
 		/// </summary>
 		public static List<Good> SearchGoods(string searchCriteria, int idCategory)
 		{
@@ -302,7 +302,8 @@ namespace Evlelor.Core.Goods
 			}
 			
 			string criteria = EscapeSql(searchCriteria);
-			string query = "SELECT * FROM good WHERE nameIdx  LIKE '%"+criteria+"%' OR descriptionIdx  LIKE '%"+criteria+"%' " +
+			string query = "SELECT * FROM good WHERE (nameIdx  LIKE '%"+criteria+"%' OR descriptionIdx  LIKE '%"+criteria+"%') " +
+				(idCategory>0 ? "AND idCategory = "+idCategory+" " : string.Empty) +
 				"ORDER BY "+FIRST_ORDER_BY+" "+orderBy;
 			
 			Console.WriteLine (query);
