@@ -285,7 +285,7 @@ namespace Evlelor.Tests
 			using (DeviceSession session = new DeviceSession ()) {
 				session.Launch ();
 				session.Send ("wait 3500", "back", "menu", "tap menu_item_restore_card", "type confirm_sms_tel_text 912", "tap confirm_sms_tel_button", "screen",
-					"dialog ok", "type confirm_sms_tel_text 3456789", "tap confirm_sms_tel_button", "wait 800", "dialog ok");
+					"back", "type confirm_sms_tel_text 3456789", "tap confirm_sms_tel_button", "wait 800", "dialog ok");
 				string code = session.SmsCode ("+7 (912) 345-67-89");
 				session.Send ("type confirm_sms_sms_text 0000", "tap confirm_sms_sms_button", "wait 500", "screen", "clear confirm_sms_sms_text", "type confirm_sms_sms_text " + code, "tap confirm_sms_sms_button", "wait 800", "screen");
 				session.Quit ();

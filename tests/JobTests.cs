@@ -67,7 +67,7 @@ namespace Evlelor.Tests
 		public void NewsDetailsToggleAndSharingGoesThroughTheLoginScreen ()
 		{
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_news_list", "screen", "tap titleText 1", "screen",
-				"touch nd_newsDetails", "wait 500", "screen", "tap nd_vk", "dialog ok", "screen", "login ok", "wait 800", "screen", "dialog ok", "back",
+				"touch nd_newsDetails", "wait 500", "screen", "tap nd_vk", "dialog ok", "screen", "login ok", "wait 800", "screen", "back", "back",
 				"menu", "tap menu_item_news_list", "tap titleText 1", "tap nd_facebook", "dialog ok", "login ok", "wait 800", "screen");
 			Assert.Contains ("#dayText", session.ScreenAt (0));
 			Assert.Contains ("#nd_text \"Глинтвейн и пряники\"", session.ScreenAt (1));
@@ -75,6 +75,7 @@ namespace Evlelor.Tests
 			Assert.Contains ("login screen: ", session.ScreenAt (3));
 			Assert.Contains ("OAuth2Request POST https://api.vk.com/method/wall.post message=Зимнее меню", session.Screen);
 			Assert.Contains ("dialog \"Спасибо!\"", session.ScreenAt (4));
+			Assert.Contains ("dialog \"Спасибо!\"", session.ScreenAt (5));
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=VK objectType=News objectId=2", session.ServerLog);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=Facebook objectType=News objectId=2", session.ServerLog);
 		}
@@ -90,9 +91,10 @@ namespace Evlelor.Tests
 		public void ShareScreenPostsTheTextWithThePromoCode ()
 		{
 			DeviceSession session = DeviceSession.Run ("wait 3500", "back", "menu", "tap menu_item_share_list", "screen", "tap VKButton", "login ok", "wait 800",
-				"dialog ok", "menu", "tap menu_item_share_list", "tap FacebookButton", "login ok", "wait 800", "screen");
+				"back", "menu", "tap menu_item_share_list", "tap VKButton", "wait 300", "screen", "dialog ok", "menu", "tap menu_item_share_list", "tap FacebookButton", "login ok", "wait 800", "screen");
 			Assert.Contains ("#IntroTextLabel \"Расскажите друзьям и получите баллы.\"", session.ScreenAt (0));
 			Assert.Contains ("#ShareTextTextView \"Я коплю баллы в кофейне!\"", session.ScreenAt (0));
+			Assert.Contains ("dialog \"Спасибо!\"", session.ScreenAt (1));
 			Assert.Contains ("wall.post message=Я коплю баллы в кофейне!\n\n При регистрации введи код купона 000001", session.Screen);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=VK objectType=Application", session.ServerLog);
 			Assert.Contains ("socialnetworkshare.php idClient=1 network=Facebook objectType=Application", session.ServerLog);

@@ -177,7 +177,15 @@ namespace Device
 				((EditText)Find (words [1], 0)).Text = "";
 				break;
 			case "back":
-				if (activity != null && !activity.OnKeyDown (Keycode.Back, new KeyEvent (KeyEventActions.Down, Keycode.Back))) {
+				Dialog open;
+				lock (Platform.Dialogs) {
+					open = Platform.Dialogs.LastOrDefault ();
+				}
+				if (open != null) {
+					if (open.Cancelable) {
+						open.Cancel ();
+					}
+				} else if (activity != null && !activity.OnKeyDown (Keycode.Back, new KeyEvent (KeyEventActions.Down, Keycode.Back))) {
 					activity.OnBackPressed ();
 				}
 				break;
@@ -308,12 +316,13 @@ namespace Device
 
 		/// <summary>
 		/// Clicks the view, or its nearest ancestor that takes clicks; a row of a list is tapped as an item.
+		/// A button takes the tap even with no handler, as on Android.
 		/// </summary>
 		static void Tap (string id, int index)
 		{
 			View view = Find (id, index);
 			for (View v = view; v != null; v = v.Parent as View) {
-				if (v.PerformClick ()) {
+				if (v.PerformClick () || v is Button) {
 					return;
 				}
 				if (v.Parent is ListView list) {

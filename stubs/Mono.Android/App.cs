@@ -364,14 +364,19 @@ namespace Android.App
 			}
 		}
 
-		public void Cancel () { Dismiss (); }
+		/// <summary>
+		/// What back or a tap outside does to a cancelable dialog: CancelEvent, then it closes.
+		/// </summary>
+		public void Cancel () { CancelEvent?.Invoke (this, EventArgs.Empty); Dismiss (); }
+		public event EventHandler CancelEvent;
+		public bool Cancelable { get; private set; } = true;
 		public void SetTitle (string title) { Title = title; }
 		public View ContentView { get; internal set; }
 		public void SetContentView (int layoutResId) { ContentView = new LayoutInflater (Platform.CurrentActivity).Inflate (layoutResId, null); }
 		public void SetContentView (View view) { ContentView = view; }
 		public View FindViewById (int id) { return ContentView == null ? null : ContentView.FindViewById (id); }
 		public T FindViewById<T> (int id) where T : View { return (T)FindViewById (id); }
-		public void SetCancelable (bool cancelable) { }
+		public void SetCancelable (bool cancelable) { Cancelable = cancelable; }
 	}
 
 	public class AlertDialog : Dialog

@@ -89,9 +89,10 @@ namespace Evlelor.App
 			// детали акции
 			var actionDetails = view.FindViewById<RelativeLayout>(Resource.Id.actionDetails);
 			ScreenSizeUtility.UpdateRelativePosition(actionDetails);
-			// Every touch event toggles the panel between the short and the full description.
+			// Every touch toggles the panel between the short and the full description, once, when
+			// the finger lifts.
 			actionDetails.Touch += (object sender, View.TouchEventArgs e) => {
-				if (isShowingFullDetails) return;
+				if (isShowingFullDetails || e.Event.Action != MotionEventActions.Up) return;
 				isShowingFullDetails = true;
 
 				// The slide is 300 units scaled to screen width: upward (negative) when expanding,

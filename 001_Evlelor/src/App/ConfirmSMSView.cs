@@ -108,30 +108,33 @@ namespace Evlelor.App
 								telBlockFirstLabel.Text = "Подтвердите свой номер телефона, чтобы легко управлять бонусной картой и получите дополнительные баллы!";
 								smsBlockLabel.Text = "Для подтверждения номера телефона введите код из SMS";
 							});
-							JsonValue res = result["info"]["client"]["idClient"];
+							JsonValue client = result["info"]["client"];
+							JsonValue res = client.ContainsKey("idClient") ? client["idClient"] : null;
             	if ( res != null) {
-              	var id = int.Parse( res.ToString() );
+              	var id = (int)res;
               	ClientService.ClientId = id; 
            	  }
             	ClientService.Signature = (string)result["info"]["client"]["signature"];
 							ClientService.ClientNumber = (string)result["info"]["client"]["number"];
 							ClientService.ClientName = (string)result["info"]["client"]["name"];
 							ClientService.ClientPhone = (string)result["info"]["client"]["phone"];
-							res = result["info"]["client"]["balance"];
+							res = client.ContainsKey("balance") ? client["balance"] : null;
 							if ( res != null) {
-              	var balance = int.Parse( res.ToString() );
+              	var balance = (int)res;
               	ClientService.ClientBalance = balance; 
            	  }
-           	  res = result["info"]["client"]["status"];
+           	  res = client.ContainsKey("status") ? client["status"] : null;
 							if ( res != null) {
-              	var status = int.Parse( res.ToString() );
+              	var status = (int)res;
               	ClientService.ClientStatus = status; 
            	  }
             	ClientService.GetClientInfoFromServer();
 							DBManager.RecreateDB(true);
               DataUpdateUtil.UpdateData ();
 						} else {
-							
+							(PlatformUtility.context as Android.App.Activity).RunOnUiThread( () => {
+								CustomDialog.ShowAlrert ( Context, string.Empty, "SMS код введен неверно");
+							});
 						}
 					});
 				} else {

@@ -40,7 +40,12 @@ namespace Evlelor.App
    	 }
 
         ModalDialogsLock.TryEnterWriteLock ( -1 );
-        alert.Show();
+        // Back or a tap outside cancels the dialog without a button, so the lock is released there too.
+        alert.Show().CancelEvent += delegate {
+			if (ModalDialogsLock.IsWriteLockHeld) {
+				ModalDialogsLock.ExitWriteLock();
+			}
+        };
    }
 	  
 		public static void ShowAlrert (Context context, String titleText, String alertText)
@@ -57,7 +62,12 @@ namespace Evlelor.App
     });
 
         ModalDialogsLock.TryEnterWriteLock ( -1 );
-        alert.Show();
+        // Back or a tap outside cancels the dialog without a button, so the lock is released there too.
+        alert.Show().CancelEvent += delegate {
+			if (ModalDialogsLock.IsWriteLockHeld) {
+				ModalDialogsLock.ExitWriteLock();
+			}
+        };
    }
 	}
 }

@@ -57,14 +57,20 @@ namespace Evlelor.App
 					}
 					
 					var mStream = new Java.IO.FileOutputStream(mFile);
-					mStream.Write(data);
-					mStream.Close(); 
+					try {
+						mStream.Write(data);
+					} finally {
+						mStream.Close(); 
+					}
 				}
 			} catch (Exception e) {
 				Console.WriteLine(e);
+				// A partial file would be served from the cache on every later call.
+				File.Delete(localFilePath);
+				localFilePath = string.Empty;
 			}
 			
-			// The path is returned even when the download threw; the file may then not exist.
+			// An empty string when the download or the write threw.
 			return localFilePath;
 		}
 	}

@@ -148,10 +148,10 @@ namespace Evlelor.App
 			facebookButton.Click+=(sender, e) => {
 				ShareInSocNet("Facebook");
 			};
-			// isShowingFullDetails blocks new touches while a slide is running, so a burst of
-			// touch events starts only one animation.
+			// isShowingFullDetails blocks new touches while a slide is running, and only the lift
+			// of a touch starts one, so a touch toggles the panel once.
 			newsDetails.Touch += (sender, e) => {
-				if(isShowingFullDetails) return;
+				if(isShowingFullDetails || e.Event.Action != MotionEventActions.Up) return;
 				isShowingFullDetails=true;
 				// When collapsed, the panel slides up by 300 scaled units. When expanded, it
 				// slides down by the same amount, back to its resting place.
@@ -289,7 +289,7 @@ namespace Evlelor.App
 
 		/// <summary>
 		/// Thank-you alert. It takes the modal-dialogs write lock with an unlimited wait, and
-		/// releases it only when OK is pressed.
+		/// releases it when OK is pressed or the alert is cancelled.
 		/// </summary>
 		void okAlert(string socNetName)
 		{
@@ -309,7 +309,10 @@ namespace Evlelor.App
 			// may throw instead of waiting, depending on the lock's recursion policy.
 			ModalDialogsLock.TryEnterWriteLock(-1);
 			// Show the alert
-			alert.Show();
+			alert.Show().CancelEvent += (s, e) => {
+				if(ModalDialogsLock.IsWriteLockHeld)
+					ModalDialogsLock.ExitWriteLock();
+			};
 		}
 	}
 }

@@ -20,6 +20,7 @@ namespace Evlelor.App
 	class ShopListAdapter : CustomAdapter<Shop>
 	{
 		Dictionary<View, EventHandler> openEventsDict = new Dictionary<View, EventHandler>();
+		Dictionary<View, EventHandler<LocationUpdatedEvent>> locationEventsDict = new Dictionary<View, EventHandler<LocationUpdatedEvent>>();
 
 		public ShopListAdapter (Context context) : base (context, Resource.Layout.ShopsRow) { }
 
@@ -32,9 +33,13 @@ namespace Evlelor.App
 
 			var shopBg = view.FindViewById<RelativeLayout>(Resource.Id.sr_bg);
 
-			// A new location handler is added on every bind and never removed. A recycled row gets
-			// handlers for every shop it has shown, and the one that runs last decides the text.
-			EventsHandler.OnLocationUpdated+=delegate {
+			// A recycled row drops the location handler of the shop it showed before, so each row
+			// keeps one handler, for its current shop.
+			if(locationEventsDict.ContainsKey(view))
+			{
+				EventsHandler.OnLocationUpdated -= locationEventsDict[view];
+			}
+			locationEventsDict[view]=delegate {
 				var distance=PlatformUtility.getLocationDistance(new Location(string.Empty){Latitude=shop.LocationLatitude, Longitude=shop.LocationLongitude}, MainActivity.currentLocation);
 				// Distances of 99,000 or more, which appear to be metres given the /1000
 				// conversion below, show as infinity.
@@ -51,6 +56,7 @@ namespace Evlelor.App
 				}
 				shopBg.Visibility = shopDistance.Text==string.Empty ? ViewStates.Gone : ViewStates.Visible;
 			};
+			EventsHandler.OnLocationUpdated += locationEventsDict[view];
 			// Right after binding the text is empty, so the badge is hidden until the first
 			// location update arrives.
 			shopBg.Visibility = shopDistance.Text==string.Empty ? ViewStates.Gone : ViewStates.Visible;

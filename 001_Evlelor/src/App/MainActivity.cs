@@ -183,7 +183,6 @@ namespace Evlelor.App
                     
                     gettingConnection = true;
                     DBManager.GetConnection ();
-                    gettingConnection = false;
 
 
                     // Ten sleeps of 100 ms, i.e. about one second of extra splash time.
@@ -197,7 +196,9 @@ namespace Evlelor.App
                         Console.WriteLine(ex.ToString());
                     }
                 finally {
-                
+                    // Cleared even when opening the database threw, so a recreated activity's
+                    // splash thread does not wait for ever.
+                    gettingConnection = false;
                 }
 
 				// Runs even when opening the database threw, since the catch only logs.

@@ -66,6 +66,7 @@ namespace Evlelor.App
 			view.Click += (sender, e) => {
 				((MainActivity)Context).BackToPreviousView();
 			};
+			backButton.Click += (sender, e) => ((MainActivity)Context).BackToPreviousView();
 			this.AddView (view);
 		}
 	}

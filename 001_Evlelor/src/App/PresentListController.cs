@@ -99,10 +99,11 @@ namespace Evlelor.App
 			ScreenSizeUtility.UpdateRelativePosition			(presentDetails);
 
 			// Each touch toggles between short and full description by sliding the panel 300 base
-			// units. The isShowingFullDetails flag drops touches while an animation is running.
+			// units, once, when the finger lifts. The isShowingFullDetails flag drops touches while
+			// an animation is running.
 			presentDetails.Touch								+= (sender, e) =>
 			{
-				if (isShowingFullDetails)
+				if (isShowingFullDetails || e.Event.Action != MotionEventActions.Up)
 				{
 					return;
 				}

@@ -173,6 +173,7 @@ namespace Evlelor.App
 		public override void Invalidate()
 		{
 			base.Invalidate ();
+			telText.FocusChange-= HandleFocusChange;
 			telText.FocusChange+= HandleFocusChange;
 		}
 
@@ -232,12 +233,13 @@ namespace Evlelor.App
 
 		/// <summary>
 		/// Returns true when it moved back one step, so the caller can leave back-press handling
-		/// here; on the first step it returns false.
+		/// here; on the first step it returns false. The SMS step is reached straight from the phone
+		/// step (card recovery), so back from it returns there.
 		/// </summary>
 		public bool BackAnimation()
 		{
 			if (animationIndex >= 1) {
-				animationIndex--;
+				animationIndex = CurrentBlock == Block.ConfirmSMS ? (int)Block.Phone : animationIndex - 1;
 				var anim = new TranslateAnimation (0,  ScreenSizeUtility.Get(640, ScreenSizeUtility.Orientatation.WIDTH), 0, 0);
 				anim.Interpolator = new AccelerateInterpolator (0.8f);
 				anim.Duration = 400;
@@ -342,6 +344,10 @@ namespace Evlelor.App
 							CustomDialog.ShowDialog(Context, string.Empty, "Такой номер уже существует. Хотите восстановить карту?", false, () => {
 								RemoteBusinessService.RequestRecoverySMS(phoneNumber, (JsonObject result) => {
 									(PlatformUtility.context as Activity).RunOnUiThread(() => {
+										if (result == null) {
+											CustomDialog.ShowAlrert(Context, string.Empty, "Не удалось отправить SMS");
+											return;
+										}
 										CustomDialog.ShowDialog(Context, string.Empty, "На указанный Вами номер отправлена SMS.", false, () => {
 											checkPhone = false;
 											// Set to 3 so the HandleClick below increments it to 4
@@ -416,23 +422,24 @@ namespace Evlelor.App
 						(Context as Activity).RunOnUiThread (() => {
 							ClientService.ClientRegStatus = ClientRegStatus.REGISTERED;
 							CustomDialog.ShowDialog(Context, "Поздравляем!", "Ваша карта была успешно восстановлена!", false, () => {
-								// Numeric fields are turned into text and parsed as numbers; a missing
+								// Numeric fields may come as numbers or as text; a missing numeric
 								// field keeps the old value.
-								var tmp = obj["info"]["client"]["idClient"];
+								JsonValue client = obj["info"]["client"];
+								var tmp = client.ContainsKey("idClient") ? client["idClient"] : null;
 								if (tmp != null) {
-									ClientService.ClientId = int.Parse(tmp.ToString());
+									ClientService.ClientId = (int)tmp;
 								}
 								ClientService.Signature = (string)obj["info"]["client"]["signature"];
 								ClientService.ClientNumber = (string)obj["info"]["client"]["number"];
 								ClientService.ClientName = (string)obj["info"]["client"]["name"];
 								ClientService.ClientPhone = (string)obj["info"]["client"]["phone"];
-								tmp = obj["info"]["client"]["balance"];
+								tmp = client.ContainsKey("balance") ? client["balance"] : null;
 								if (tmp != null) {
-									ClientService.ClientBalance = int.Parse(tmp.ToString());
+									ClientService.ClientBalance = (int)tmp;
 								}
-								tmp = obj["info"]["client"]["status"];
+								tmp = client.ContainsKey("status") ? client["status"] : null;
 								if (tmp != null) {
-									ClientService.ClientStatus = int.Parse(tmp.ToString());
+									ClientService.ClientStatus = (int)tmp;
 								}
 
 								// The local database is rebuilt after the restored client data is

@@ -122,8 +122,8 @@ namespace Evlelor.App
 			var layoutParams 										= (LinearLayout.LayoutParams)view.LayoutParameters;
 			layoutParams.LeftMargin 								= Get(layoutParams.LeftMargin, orientation);
 			layoutParams.TopMargin 									= Get(layoutParams.TopMargin, orientation);
-			layoutParams.Width 										= Get(layoutParams.Width, orientation);
-			layoutParams.Height 									= Get(layoutParams.Height, orientation);
+			layoutParams.Width 										= layoutParams.Width > 0 ? Get(layoutParams.Width, orientation) : layoutParams.Width;
+			layoutParams.Height 									= layoutParams.Height > 0 ? Get(layoutParams.Height, orientation) : layoutParams.Height;
 			view.LayoutParameters 									= layoutParams;
 
 			if (view is TextView)
@@ -140,21 +140,21 @@ namespace Evlelor.App
 			layoutParams.BottomMargin 									= Get(layoutParams.BottomMargin, containerFactor, oreintation);
 			layoutParams.RightMargin 									= Get(layoutParams.RightMargin, containerFactor, oreintation);
 
-			// With no explicit width, a nonzero layout width is scaled. Negative values such as -1
-			// (match parent) also pass through Get and scale along with it.
-			if (width == null && layoutParams.Width != 0)
+			// With no explicit width, a positive layout width is scaled. Zero and the negative
+			// constants such as -1 (match parent) are left as they are.
+			if (width == null && layoutParams.Width > 0)
 			{
 				layoutParams.Width 										= Get(layoutParams.Width, containerFactor, oreintation);
 			}
-			else if (width != 0 || width == null)
+			else if (width != 0 && width != null)
 			{
 				layoutParams.Width 										= Get(width, containerFactor, oreintation);
 			}
-			if (height == null && layoutParams.Height != 0)
+			if (height == null && layoutParams.Height > 0)
 			{
 				layoutParams.Height 									= Get(layoutParams.Height, containerFactor, oreintation);
 			}
-			else if (height != 0 ||  height == null)
+			else if (height != 0 && height != null)
 			{
 				layoutParams.Height 									= Get(height, containerFactor, oreintation);
 			}
@@ -169,21 +169,21 @@ namespace Evlelor.App
 			layoutParams.BottomMargin 									= Get(layoutParams.BottomMargin, containerFactor, oreintation);
 			layoutParams.RightMargin 									= Get(layoutParams.RightMargin, containerFactor, oreintation);
 
-			// Same width and height rules as for linear layouts. A zero layout width is left
-			// untouched, and an explicit nonzero width replaces it after scaling.
-			if (width == null && layoutParams.Width != 0)
+			// Same width and height rules as for linear layouts. A zero or negative layout width
+			// is left untouched, and an explicit nonzero width replaces it after scaling.
+			if (width == null && layoutParams.Width > 0)
 			{
 				layoutParams.Width 										= Get(layoutParams.Width, containerFactor, oreintation);
 			}
-			else if (width != 0 || width == null)
+			else if (width != 0 && width != null)
 			{
 				layoutParams.Width 										= Get(width, containerFactor, oreintation);
 			}
-			if (height == null && layoutParams.Height != 0)
+			if (height == null && layoutParams.Height > 0)
 			{
 				layoutParams.Height 									= Get(layoutParams.Height, containerFactor, oreintation);
 			}
-			else if (height != 0 ||  height == null)
+			else if (height != 0 && height != null)
 			{
 				layoutParams.Height 									= Get(height, containerFactor, oreintation);
 			}

@@ -163,10 +163,13 @@ namespace Evlelor.App
 				if (Synchronizer.ModalDialogsLock.IsWriteLockHeld)
 					Synchronizer.ModalDialogsLock.ExitWriteLock();
 			});
-			// The lock is taken with -1 before Show and released in the OK handler, and only if it
-			// is held.
+			// The lock is taken with -1 before Show and released in the OK handler, or when back or a
+			// tap outside cancels the dialog, and only if it is held.
 			Synchronizer.ModalDialogsLock.TryEnterWriteLock(-1);
-			alert.Show();
+			alert.Show().CancelEvent += delegate {
+				if (Synchronizer.ModalDialogsLock.IsWriteLockHeld)
+					Synchronizer.ModalDialogsLock.ExitWriteLock();
+			};
 		}
 
 		/// <summary>

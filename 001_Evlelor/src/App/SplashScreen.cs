@@ -63,7 +63,10 @@ namespace Evlelor.App
 				}            
 				//to invoke operations on Main Thread:
 				RunOnUiThread (delegate() {
-					startPage ();
+					// Back may have closed the splash meanwhile; then the app stays closed.
+					if (!IsFinishing) {
+						startPage ();
+					}
 				});
 			}));
 			splashScreenThread.Start ();

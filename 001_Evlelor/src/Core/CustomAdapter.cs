@@ -24,13 +24,13 @@ namespace Evlelor.Core
         }
 
         /// <summary>
-        /// The context must be an Activity; the refresh is posted to the UI thread so this can be
-        /// called from any thread.
+        /// The context must be an Activity; the new list and the refresh are posted to the UI
+        /// thread together so this can be called from any thread.
         /// </summary>
         public void SetObjectList(List<T> goodList) 
         {
-            objectList = goodList;
             (context as global::Android.App.Activity).RunOnUiThread (() => {	
+                objectList = goodList;
                 NotifyDataSetChanged ();
             });
         }

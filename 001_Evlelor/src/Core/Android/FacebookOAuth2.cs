@@ -30,7 +30,6 @@ namespace Evlelor.Core.Android
 		/// </summary>
 		protected FacebookOAuth2 () : base()
 		{
-			// This overwrites the static network name that is shared with VKOAuth2.
 			currentNetWork = "Facebook";
 			auth_clientId		= FACEBOOK_CLIENT_ID;
 			// The publish_actions scope is what allows posting to the feed.

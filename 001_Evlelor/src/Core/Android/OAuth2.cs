@@ -35,10 +35,10 @@ namespace Evlelor.Core.Android
 		protected string auth_title; /// Титл для диалога с типа "Войдите в" + title.
 		protected string post_wallUrl; /// Урл для запоста.
 		/// <summary>
-		/// This is static and shared by all subclasses. IsLogined, PostOnWall and the account save
-		/// all use it as the AccountStore service name.
+		/// Each subclass instance keeps its own. IsLogined, PostOnWall and the account save all use
+		/// it as the AccountStore service name.
 		/// </summary>
-		protected static string currentNetWork = string.Empty; /// Текущая соц сеть.
+		protected string currentNetWork = string.Empty; /// Текущая соц сеть.
 		
 		/// <summary>
 		/// Инициализация.
@@ -167,8 +167,7 @@ namespace Evlelor.Core.Android
 			
 			if(account == null)
 			{
-				// The store is read through currentContext, not through the context argument.
-				var listAccount = new List<Account>(AccountStore.Create(currentContext).FindAccountsForService(currentNetWork));
+				var listAccount = new List<Account>(AccountStore.Create(context).FindAccountsForService(currentNetWork));
 				if(listAccount.Count > 0)
 				{
 					account = listAccount[0];
@@ -204,16 +203,16 @@ namespace Evlelor.Core.Android
 			var request = new OAuth2Request("POST", new Uri(post_wallUrl), postParams, account);
 			
 			// The request is asynchronous, and PostOnWall returns before it finishes. On the first
-			// fault the cached account is cleared and one more attempt runs with first=false; a
-			// second fault ends it.
+			// fault one more attempt runs with first=false and the same account, then the cached
+			// account is cleared; a second fault ends it.
 			request.GetResponseAsync().ContinueWith (t =>
 			      {
 		        	if (t.IsFaulted)
 					{
 						if(first)
 						{
-							account = null;
 							doPost(postParams, false);
+							account = null;
 						}
 				  	}
 				  	else

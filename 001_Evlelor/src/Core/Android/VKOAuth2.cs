@@ -30,8 +30,6 @@ namespace Evlelor.Core.Android
 		/// </summary>
 		public VKOAuth2 () : base()
 		{
-			// currentNetWork is static in OAuth2, so this value is shared with every other
-			// subclass until another constructor overwrites it.
 			currentNetWork = "VK";
 			auth_clientId		= VK_CLIENT_ID;
 			// The "wall" scope is what allows wall.post.

@@ -59,7 +59,8 @@ namespace Evlelor.Core.Android.Service
 		
 		private void HandleMessage (Intent intent)
 		{	
-			(PlatformUtility.context as Activity).RunOnUiThread( () => {
+			// With no activity (the app is not on screen) only the notification is posted.
+			(PlatformUtility.context as Activity)?.RunOnUiThread( () => {
 				HandleAdditionalData (intent);
 			});
 			
