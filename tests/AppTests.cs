@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Views;
@@ -197,7 +197,9 @@ namespace Evlelor.Tests
 			adapter.SetObjectList (new List<Shop> { first });
 			list.Adapter = adapter;
 			int handlers = LocationHandlers ();
-			Task.Run (() => adapter.SetObjectList (new List<Shop> { second, first })).Wait ();
+			Thread other = new Thread (() => adapter.SetObjectList (new List<Shop> { second, first }));
+			other.Start ();
+			other.Join ();
 			Assert.Equal (1, adapter.Count);
 			Platform.RunPending (100);
 			Assert.Equal (2, list.ChildCount);
@@ -242,7 +244,7 @@ namespace Evlelor.Tests
 		{
 			string url = Evlelor.App.Configuration.MAIN_LINK + "/image/evlelor/small.php?targetWidth=1&path=news1.png";
 			string path = DownloadService.DownloadPDFDocument (url);
-			Assert.Equal (File.ReadAllBytes (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "images", "news1.png")), File.ReadAllBytes (path));
+			Assert.Equal (File.ReadAllBytes (Path.Combine (TestEnvironment.Folder, "images", "news1.png")), File.ReadAllBytes (path));
 			Assert.EndsWith (".pdf", path);
 			Assert.StartsWith (Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "pdf"), path);
 			File.WriteAllText (path, "cached");

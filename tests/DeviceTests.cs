@@ -23,7 +23,7 @@ namespace Evlelor.Tests
 
 		static Process Start (string program, string arguments, StringBuilder output)
 		{
-			ProcessStartInfo info = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments) {
+			ProcessStartInfo info = new ProcessStartInfo ("mono", "\"" + Path.Combine (TestEnvironment.Folder, program) + "\" " + arguments) {
 				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
 				StandardOutputEncoding = Encoding.UTF8
 			};

@@ -157,7 +157,7 @@ namespace Evlelor.Tests
 		static string ContentWith (Func<string, string> change)
 		{
 			string file = Path.Combine (TestEnvironment.DataFolder, "content-" + Guid.NewGuid ().ToString ("N") + ".json");
-			File.WriteAllText (file, change (File.ReadAllText (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "content.json"))));
+			File.WriteAllText (file, change (File.ReadAllText (Path.Combine (TestEnvironment.Folder, "content.json"))));
 			return file;
 		}
 

@@ -19,7 +19,7 @@ namespace Evlelor.Tests
 		public static Activity StartPlatform ()
 		{
 			Platform.AppAssembly = typeof (MainActivity).Assembly;
-			Platform.AppFolder = AppDomain.CurrentDomain.BaseDirectory;
+			Platform.AppFolder = TestEnvironment.Folder;
 			Platform.DataFolder = TestEnvironment.DataFolder;
 			Platform.BecomeUiThread ();
 			Activity activity = new BaseActivity ();

@@ -23,9 +23,9 @@ namespace Evlelor.Tests
 		{
 			int port = TestEnvironment.FreePort ();
 			ContentFile = Path.Combine (TestEnvironment.DataFolder, "content.json");
-			File.Copy (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "content.json"), ContentFile, true);
+			File.Copy (Path.Combine (TestEnvironment.Folder, "content.json"), ContentFile, true);
 			Directory.CreateDirectory (Path.Combine (TestEnvironment.DataFolder, "images"));
-			foreach (string image in Directory.GetFiles (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "images"))) {
+			foreach (string image in Directory.GetFiles (Path.Combine (TestEnvironment.Folder, "images"))) {
 				File.Copy (image, Path.Combine (TestEnvironment.DataFolder, "images", Path.GetFileName (image)), true);
 			}
 			Server = new Server (port, ContentFile);

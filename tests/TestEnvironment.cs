@@ -43,6 +43,10 @@ namespace Evlelor.Tests
 	public static class TestEnvironment
 	{
 		public static readonly string DataFolder;
+		/// <summary>
+		/// Where the tests and what they run are built (the runner's own domain has another base).
+		/// </summary>
+		public static readonly string Folder = Path.GetDirectoryName (typeof (TestEnvironment).Assembly.Location);
 		public static readonly MemoryPlatform Platform = new MemoryPlatform ();
 
 		static TestEnvironment ()
