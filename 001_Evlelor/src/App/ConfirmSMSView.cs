@@ -43,7 +43,7 @@ namespace Evlelor.App
 		//Singelton
 		static ConfirmSMSView instance = null;
 		
-		public static event EventHandler<EventArgs> myEvent;
+		public static event EventHandler<EventArgs> InstanceRequested;
 		
 		public static ConfirmSMSView Instance
 		{
@@ -52,8 +52,8 @@ namespace Evlelor.App
 				if (instance == null)	{			
 					instance = new ConfirmSMSView (PlatformUtility.context);
 				}
-				if (myEvent != null) {
-					myEvent(null, null);
+				if (InstanceRequested != null) {
+					InstanceRequested(null, null);
 				}
 				return instance;
 			}
@@ -61,7 +61,7 @@ namespace Evlelor.App
 		
 		void Initialize ()
 		{	
-			myEvent += new EventHandler<EventArgs> (ShowMyView);
+			InstanceRequested += new EventHandler<EventArgs> (ShowMyView);
 			LayoutInflater inflater = (LayoutInflater)Context.GetSystemService (Context.LayoutInflaterService);
 			View view = inflater.Inflate (Resource.Layout.ConfirmSMS, null);
 			view.LayoutParameters = new RelativeLayout.LayoutParams (LayoutParams.MatchParent, LayoutParams.MatchParent);			

@@ -119,14 +119,14 @@ namespace Evlelor.App
 			var view = inflater.Inflate(Resource.Layout.NewsDetailsView, null);
 			view.LayoutParameters = new RelativeLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-			var dayTextView = view.FindViewById<TextView> (Resource.Id.nd_title);
-			ScreenSizeUtility.UpdateRelativePosition (dayTextView);
+			var titleTextView = view.FindViewById<TextView> (Resource.Id.nd_title);
+			ScreenSizeUtility.UpdateRelativePosition (titleTextView);
 			var newsText = view.FindViewById<TextView> (Resource.Id.nd_text);
 			ScreenSizeUtility.UpdateRelativePosition (newsText);
 			var dateTextView=view.FindViewById<TextView> (Resource.Id.nd_date);
 			ScreenSizeUtility.UpdateRelativePosition (dateTextView);
-			var monthTextView=view.FindViewById<TextView> (Resource.Id.nd_dayOfWeek);
-			ScreenSizeUtility.UpdateRelativePosition (monthTextView);
+			var dayOfWeekTextView=view.FindViewById<TextView> (Resource.Id.nd_dayOfWeek);
+			ScreenSizeUtility.UpdateRelativePosition (dayOfWeekTextView);
 			var backButton=view.FindViewById<Button> (Resource.Id.nd_back);
 			ScreenSizeUtility.UpdateRelativePosition (backButton);
 			var vkButton=view.FindViewById<Button> (Resource.Id.nd_vk);
@@ -137,9 +137,9 @@ namespace Evlelor.App
 			ScreenSizeUtility.UpdateRelativePosition (newsDetails);
 				
 			dateTextView.Text = news.Date.ToString (Configuration.DateFormat);
-			monthTextView.Text = news.Date.ToString (Configuration.DayFormat);
+			dayOfWeekTextView.Text = news.Date.ToString (Configuration.DayFormat);
 
-			dayTextView.Text=news.Name;
+			titleTextView.Text=news.Name;
 			newsText.Text=news.Subject;
 
 			vkButton.Click+=(sender, e) => {
@@ -208,7 +208,7 @@ namespace Evlelor.App
             var dialogBuilder=new Android.App.AlertDialog.Builder(Context);
 			// The button delegates read this variable only after Create assigns it below, so it is
 			// non-null when they run.
-			Android.App.AlertDialog shareВialog=null;
+			Android.App.AlertDialog shareDialog=null;
 
 			var inflater=Android.Views.LayoutInflater.From(Context);
 			var dialogLayout=inflater.Inflate(Resource.Layout.ShareDialogTemplate, null);
@@ -249,11 +249,11 @@ namespace Evlelor.App
 						}
 						// The dialog is cancelled right away, without waiting for the asynchronous
 						// login callback to finish.
-						shareВialog.Cancel ();
+						shareDialog.Cancel ();
 					})
 					.SetNegativeButton ("Отмена", delegate {
 						// Cancel the alert dialog
-						shareВialog.Cancel ();
+						shareDialog.Cancel ();
 					});
 			}
 			else
@@ -274,17 +274,17 @@ namespace Evlelor.App
 								}
 							});
 						}
-						shareВialog.Cancel ();
+						shareDialog.Cancel ();
 					})
 					.SetNegativeButton ("Отмена", delegate {
 						// Cancel the alert dialog
-						shareВialog.Cancel ();
+						shareDialog.Cancel ();
 					});
 			}
 
 			// Create alert dialog
-			shareВialog = dialogBuilder.Create ();
-			shareВialog.Show();
+			shareDialog = dialogBuilder.Create ();
+			shareDialog.Show();
 		}
 
 		/// <summary>

@@ -188,10 +188,10 @@ namespace Evlelor.App
 			var view = inflater.Inflate(Resource.Layout.ShopDetailsView, null);
 			view.LayoutParameters = new RelativeLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-			var dayTextView = view.FindViewById<TextView> (Resource.Id.shopName);
-			ScreenSizeUtility.UpdateRelativePosition (dayTextView);
-			var newsText = view.FindViewById<TextView> (Resource.Id.shopDescription);
-			ScreenSizeUtility.UpdateRelativePosition (newsText);
+			var nameTextView = view.FindViewById<TextView> (Resource.Id.shopName);
+			ScreenSizeUtility.UpdateRelativePosition (nameTextView);
+			var descriptionTextView = view.FindViewById<TextView> (Resource.Id.shopDescription);
+			ScreenSizeUtility.UpdateRelativePosition (descriptionTextView);
 			var imageView = view.FindViewById<CustomImageView> (Resource.Id.sd_image);
 			var locationButton = view.FindViewById<TextView> (Resource.Id.sd_location);
 			ScreenSizeUtility.UpdateRelativePosition (locationButton);
@@ -200,8 +200,8 @@ namespace Evlelor.App
 			var phoneButton = view.FindViewById<Button> (Resource.Id.sd_phone);
 			ScreenSizeUtility.UpdateRelativePosition (phoneButton);
 
-			dayTextView.Text = shop.Name;
-			newsText.Text = shop.Description;
+			nameTextView.Text = shop.Name;
+			descriptionTextView.Text = shop.Description;
 			var distanceView = view.FindViewById<RelativeLayout> (Resource.Id.shopDetails_distance);
 			ScreenSizeUtility.UpdateRelativePosition (distanceView);
 			var distanceText = view.FindViewById<TextView> (Resource.Id.shopDistance);

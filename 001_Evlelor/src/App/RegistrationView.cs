@@ -220,9 +220,9 @@ namespace Evlelor.App
 				// Clearing the animation before changing the margin keeps the old translation from
 				// being added to the new position.
 				ClearAnimation();
-				RelativeLayout.LayoutParams loadingViewParams = (RelativeLayout.LayoutParams)LayoutParameters;
-	            loadingViewParams.LeftMargin = - animationIndex * ScreenSizeUtility.Get(640, ScreenSizeUtility.Orientatation.WIDTH);
-	            LayoutParameters = loadingViewParams;
+				RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)LayoutParameters;
+	            layoutParams.LeftMargin = - animationIndex * ScreenSizeUtility.Get(640, ScreenSizeUtility.Orientatation.WIDTH);
+	            LayoutParameters = layoutParams;
 				if (sender is Button)
 					(sender as Button).Enabled = true;
 				ShowKeyboard();
@@ -250,9 +250,9 @@ namespace Evlelor.App
 
 				anim.AnimationEnd += (animSender, animArgs) => {
 					ClearAnimation ();
-					RelativeLayout.LayoutParams loadingViewParams = (RelativeLayout.LayoutParams)LayoutParameters;
-					loadingViewParams.LeftMargin = - animationIndex * ScreenSizeUtility.Get (640, ScreenSizeUtility.Orientatation.WIDTH);
-					LayoutParameters = loadingViewParams;
+					RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)LayoutParameters;
+					layoutParams.LeftMargin = - animationIndex * ScreenSizeUtility.Get (640, ScreenSizeUtility.Orientatation.WIDTH);
+					LayoutParameters = layoutParams;
 					ShowKeyboard();
 				};
 

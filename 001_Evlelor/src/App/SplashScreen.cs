@@ -38,9 +38,9 @@ namespace Evlelor.App
 			splashImage.SetScaleType (ImageView.ScaleType.CenterCrop);
             splashImage.SetImageDrawable(ImageUtility.FormatARGB8888(Resource.Drawable.splash));
 
-			FrameLayout containerForStupidCode = new FrameLayout (this);
-			containerForStupidCode.AddView (splashImage);
-			AddContentView (containerForStupidCode, new FrameLayout.LayoutParams (FrameLayout.LayoutParams.FillParent, FrameLayout.LayoutParams.FillParent));
+			FrameLayout splashContainer = new FrameLayout (this);
+			splashContainer.AddView (splashImage);
+			AddContentView (splashContainer, new FrameLayout.LayoutParams (FrameLayout.LayoutParams.FillParent, FrameLayout.LayoutParams.FillParent));
 
 			splashScreenTread ();
 

@@ -27,10 +27,10 @@ namespace Evlelor.Core
         /// The context must be an Activity; the new list and the refresh are posted to the UI
         /// thread together so this can be called from any thread.
         /// </summary>
-        public void SetObjectList(List<T> goodList) 
+        public void SetObjectList(List<T> list) 
         {
             (context as global::Android.App.Activity).RunOnUiThread (() => {	
-                objectList = goodList;
+                objectList = list;
                 NotifyDataSetChanged ();
             });
         }

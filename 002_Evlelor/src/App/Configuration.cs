@@ -42,7 +42,7 @@ namespace Evlelor.App
             SyncParser.FILTERED_FEED_URL = MAIN_LINK + "/feed/sync/changedFilteredData.php?db_version={0}&idClient={1}";
             CoreImageUtility.PICTURE_URL_PATTERN = MAIN_LINK + "/image/evlelor/small.php?targetWidth={1}&path={0}";
 
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = AcceptAllCertifications;
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = AcceptValidCertificates;
 
 
             // VersionInit runs before the mode-specific setup, so a mode method could still
@@ -98,7 +98,7 @@ namespace Evlelor.App
         /// <summary>
         /// Returns true only when the platform reported no SSL policy errors.
         /// </summary>
-        public static bool AcceptAllCertifications(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certification, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        public static bool AcceptValidCertificates(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certification, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }

@@ -45,10 +45,10 @@ namespace Evlelor.Core
 					{
 						while (reader.Read())
 						{
-							Vendor cat = new Vendor();
-							cat.Id = int.Parse(reader["idVendor"].ToString());
-							cat.Name = reader["name"].ToString();
-							ret.Add(cat);
+							Vendor vendor = new Vendor();
+							vendor.Id = int.Parse(reader["idVendor"].ToString());
+							vendor.Name = reader["name"].ToString();
+							ret.Add(vendor);
 						}
 					}
                 }
@@ -113,13 +113,13 @@ namespace Evlelor.Core
 					{
 						while (reader.Read())
 						{
-							Vendor cat = new Vendor();
-							cat.Id = int.Parse(reader["idVendor"].ToString());
-							cat.Name = reader["name"].ToString();
+							Vendor vendor = new Vendor();
+							vendor.Id = int.Parse(reader["idVendor"].ToString());
+							vendor.Name = reader["name"].ToString();
 							// SortedDictionary.Add throws ArgumentException on a repeated id, and
 							// only SqliteException is caught here. Keys come back in ascending id
 							// order.
-							retList.Add(cat.Id, cat.Name);
+							retList.Add(vendor.Id, vendor.Name);
 						}
 					}
                 }

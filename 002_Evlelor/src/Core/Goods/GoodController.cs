@@ -246,7 +246,7 @@ namespace Evlelor.Core.Goods
 		/// </summary>
 		public static List<GoodVariant.Option> GetVariantsOptionDomain(int idGood, 
 			string optionKey, Dictionary<string, int> optionValues, bool isFirst) {
-				List<GoodVariant.Option> dictionary = new List<GoodVariant.Option>();
+				List<GoodVariant.Option> options = new List<GoodVariant.Option>();
 				string condition = "idGood = "+idGood;				
 				if (optionValues.Count>0) {
 					foreach (KeyValuePair<string, int> pair in optionValues) {						
@@ -274,7 +274,7 @@ namespace Evlelor.Core.Goods
 							using (SqliteDataReader reader = cmd.ExecuteReader()) {
 								while(reader.Read())
 								{
-									dictionary.Add(new GoodVariant.Option(optionKey, int.Parse (reader ["idGoodVariant"].ToString ()), reader [optionKey].ToString ()));
+									options.Add(new GoodVariant.Option(optionKey, int.Parse (reader ["idGoodVariant"].ToString ()), reader [optionKey].ToString ()));
 								}
 							}
 						} 
@@ -287,7 +287,7 @@ namespace Evlelor.Core.Goods
 					}
 				}
 				
-				return dictionary;
+				return options;
 			}
 		
 		/// <summary>
