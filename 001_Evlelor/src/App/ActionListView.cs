@@ -132,7 +132,7 @@ namespace Evlelor.App
 			LayoutInflater	layoutInflater			= (LayoutInflater) Context.GetSystemService
 				(Context.LayoutInflaterService);
 			View			layout					= layoutInflater.Inflate (Resource.Layout.view_action_list, null);
-			layout.LayoutParameters					= new RelativeLayout.LayoutParams (-1, -1);
+			layout.LayoutParameters					= new RelativeLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
 			listView								= layout.FindViewById<ListView> (Resource.Id.actionListView);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Android.Content;
 using Android.Widget;
 using static Evlelor.Core.Synchronizer;
@@ -39,7 +40,7 @@ namespace Evlelor.App
 	   	    });
    	 }
 
-        ModalDialogsLock.TryEnterWriteLock ( -1 );
+        ModalDialogsLock.TryEnterWriteLock ( Timeout.Infinite );
         // Back or a tap outside cancels the dialog without a button, so the lock is released there too.
         alert.Show().CancelEvent += delegate {
 			if (ModalDialogsLock.IsWriteLockHeld) {
@@ -61,7 +62,7 @@ namespace Evlelor.App
 			}
     });
 
-        ModalDialogsLock.TryEnterWriteLock ( -1 );
+        ModalDialogsLock.TryEnterWriteLock ( Timeout.Infinite );
         // Back or a tap outside cancels the dialog without a button, so the lock is released there too.
         alert.Show().CancelEvent += delegate {
 			if (ModalDialogsLock.IsWriteLockHeld) {

@@ -1,3 +1,4 @@
+using System.Threading;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -305,9 +306,9 @@ namespace Evlelor.App
 					ModalDialogsLock.ExitWriteLock();
 			});
 
-			// A timeout of -1 waits indefinitely. If this thread already holds the lock, the call
+			// Timeout.Infinite waits indefinitely. If this thread already holds the lock, the call
 			// may throw instead of waiting, depending on the lock's recursion policy.
-			ModalDialogsLock.TryEnterWriteLock(-1);
+			ModalDialogsLock.TryEnterWriteLock(Timeout.Infinite);
 			// Show the alert
 			alert.Show().CancelEvent += (s, e) => {
 				if(ModalDialogsLock.IsWriteLockHeld)

@@ -393,7 +393,7 @@ namespace Evlelor.App
                     if (time == 1000)
                         {
 
-                            Synchronizer.ModalDialogsLock.TryEnterWriteLock(-1);
+                            Synchronizer.ModalDialogsLock.TryEnterWriteLock(Timeout.Infinite);
 
                             RunOnUiThread( () => 
                                 {
@@ -458,7 +458,7 @@ namespace Evlelor.App
                                 
                         // Taken on the UI thread, so the OK handler, also on the UI thread, is the
                         // one that can release it.
-                        Synchronizer.ModalDialogsLock.TryEnterWriteLock(-1);
+                        Synchronizer.ModalDialogsLock.TryEnterWriteLock(Timeout.Infinite);
                         alert.Show();    
                     });
                 ClientService.GetClientInfoFromServer();

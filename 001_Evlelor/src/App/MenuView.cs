@@ -158,10 +158,10 @@ namespace Evlelor.App
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_action_list), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_news_list), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_share_list), ScreenSizeUtility.Orientatation.HEIGHT);
-			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (2131230765), ScreenSizeUtility.Orientatation.HEIGHT);
+			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.buttonMenu), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_callback), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_founded_merchant_list), ScreenSizeUtility.Orientatation.HEIGHT);
-			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (2131230768), ScreenSizeUtility.Orientatation.HEIGHT);
+			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.buttonHystory), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_info), ScreenSizeUtility.Orientatation.HEIGHT);
 			ScreenSizeUtility.UpdateRelativePositionForLinearLayout (view.FindViewById<Button> (Resource.Id.menu_item_restore_card), ScreenSizeUtility.Orientatation.HEIGHT);
 			

@@ -61,7 +61,7 @@ namespace Evlelor.App
 			LayoutInflater	layoutInflater						= (LayoutInflater) Context.GetSystemService
 				(Context.LayoutInflaterService);
 			View			layout								= layoutInflater.Inflate (Resource.Layout.item_present, null);
-			layout.LayoutParameters								= new RelativeLayout.LayoutParams (-1, -1);
+			layout.LayoutParameters								= new RelativeLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 			
 			TextView presentName								= layout.FindViewById<TextView> (Resource.Id.presentTitle);
 			ScreenSizeUtility.UpdateRelativePosition			(presentName);
@@ -253,7 +253,7 @@ namespace Evlelor.App
 			LayoutInflater	layoutInflater			= (LayoutInflater) Context.GetSystemService
 				(Context.LayoutInflaterService);
 			View			layout					= layoutInflater.Inflate (Resource.Layout.item_barcode, null);
-			layout.LayoutParameters					= new RelativeLayout.LayoutParams (-1, -1);
+			layout.LayoutParameters					= new RelativeLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
 			ImageView		barcodeQR				= layout.FindViewById<ImageView>(Resource.Id.barcodeQR);
 			ScreenSizeUtility.UpdateRelativePosition(barcodeQR);

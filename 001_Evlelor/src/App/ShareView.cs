@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -163,9 +164,9 @@ namespace Evlelor.App
 				if (Synchronizer.ModalDialogsLock.IsWriteLockHeld)
 					Synchronizer.ModalDialogsLock.ExitWriteLock();
 			});
-			// The lock is taken with -1 before Show and released in the OK handler, or when back or a
-			// tap outside cancels the dialog, and only if it is held.
-			Synchronizer.ModalDialogsLock.TryEnterWriteLock(-1);
+			// The lock is taken before Show, with no time limit, and released in the OK handler, or when back
+			// or a tap outside cancels the dialog, and only if it is held.
+			Synchronizer.ModalDialogsLock.TryEnterWriteLock(Timeout.Infinite);
 			alert.Show().CancelEvent += delegate {
 				if (Synchronizer.ModalDialogsLock.IsWriteLockHeld)
 					Synchronizer.ModalDialogsLock.ExitWriteLock();
