@@ -111,8 +111,7 @@ namespace Evlelor.App
 							JsonValue client = result["info"]["client"];
 							JsonValue res = client.ContainsKey("idClient") ? client["idClient"] : null;
             	if ( res != null) {
-              	var id = (int)res;
-              	ClientService.ClientId = id; 
+              	ClientService.ClientId = (int)res;
            	  }
             	ClientService.Signature = (string)result["info"]["client"]["signature"];
 							ClientService.ClientNumber = (string)result["info"]["client"]["number"];
@@ -120,13 +119,11 @@ namespace Evlelor.App
 							ClientService.ClientPhone = (string)result["info"]["client"]["phone"];
 							res = client.ContainsKey("balance") ? client["balance"] : null;
 							if ( res != null) {
-              	var balance = (int)res;
-              	ClientService.ClientBalance = balance; 
+              	ClientService.ClientBalance = (int)res;
            	  }
            	  res = client.ContainsKey("status") ? client["status"] : null;
 							if ( res != null) {
-              	var status = (int)res;
-              	ClientService.ClientStatus = status; 
+              	ClientService.ClientStatus = (int)res;
            	  }
             	ClientService.GetClientInfoFromServer();
 							DBManager.RecreateDB(true);

@@ -18,8 +18,8 @@ namespace Evlelor.App
 	   alert.SetTitle(titleText);
 	   alert.SetMessage(messageText); 
 	   
-	   alert.SetPositiveButton("OK",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e1) {
-        ((Java.Lang.Object)alert).Dispose();
+	   alert.SetPositiveButton("OK",  delegate( object s , DialogClickEventArgs e1) {
+        alert.Dispose();
 			if (ModalDialogsLock.IsWriteLockHeld) {
 				ModalDialogsLock.ExitWriteLock();
 			}        
@@ -29,8 +29,8 @@ namespace Evlelor.App
     });
          
    	 if ( showCanel ) {
-	   	alert.SetNegativeButton("Отмена",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e1) {
-	            ((Java.Lang.Object)alert).Dispose();
+	   	alert.SetNegativeButton("Отмена",  delegate( object s , DialogClickEventArgs e1) {
+	            alert.Dispose();
 			  if (ModalDialogsLock.IsWriteLockHeld) {
 					ModalDialogsLock.ExitWriteLock();
 				}
@@ -55,8 +55,8 @@ namespace Evlelor.App
 	   alert.SetTitle(titleText);
 	   alert.SetMessage(alertText);
 	   
-	   alert.SetPositiveButton("OK",  (EventHandler<DialogClickEventArgs>) delegate( object s , DialogClickEventArgs e) {
-        ((Java.Lang.Object)alert).Dispose();
+	   alert.SetPositiveButton("OK",  delegate( object s , DialogClickEventArgs e) {
+        alert.Dispose();
 			if (ModalDialogsLock.IsWriteLockHeld) {
 				ModalDialogsLock.ExitWriteLock();
 			}

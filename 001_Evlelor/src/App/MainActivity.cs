@@ -573,8 +573,7 @@ namespace Evlelor.App
                                 interview.Questions != null && 
                                 interview.Questions.Count != 0) {
                                     isInterviewShow = false;
-                                    int questionIndex = 0;
-                                    ShowInterviewDialog(questionIndex, interview);
+                                    ShowInterviewDialog(0, interview);
                             }
                             
 

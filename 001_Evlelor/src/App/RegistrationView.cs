@@ -207,7 +207,7 @@ namespace Evlelor.App
 
 			// Slides one panel to the left; FillAfter is off because the end handler moves the
 			// layout itself by setting the margin.
-			var anim = new TranslateAnimation (0, - (float)ScreenSizeUtility.Get (640, ScreenSizeUtility.Orientatation.WIDTH), 0, 0);
+			var anim = new TranslateAnimation (0, - ScreenSizeUtility.Get (640, ScreenSizeUtility.Orientatation.WIDTH), 0, 0);
 			anim.Interpolator = new AccelerateInterpolator (0.8f);
 			anim.Duration = 400;
 			anim.FillAfter = false;

@@ -65,15 +65,13 @@ namespace Evlelor.App
 		{
 			if (oreintation == Orientatation.WIDTH)
 			{
-				var    fSizeTemp						= (float?)original;
-				var    fSize							= containerFactor * newWidth * fSizeTemp;
+				var    fSize							= containerFactor * newWidth * original;
 				fSize								= fSize / originalWidth;
 				return (int)fSize;
 			}
 			else
 			{
-				var    fSizeTemp						= (float?)original;
-				var fSize							= containerFactor * newHeight * fSizeTemp;
+				var fSize							= containerFactor * newHeight * original;
 				fSize								= fSize / originalHeight;
 				return (int)fSize;
 			}

@@ -26,7 +26,7 @@ namespace Evlelor.Core
             try {
 				// Commas are turned into dots, so "12,5" parses as 12.5. "1,234.5" becomes
 				// "1.234.5", which fails to parse and yields 0, the same result as null or "0".
-				result = double.Parse(stringDouble.ToString().Replace(",", "."), CultureInfo.InvariantCulture);
+				result = double.Parse(stringDouble.Replace(",", "."), CultureInfo.InvariantCulture);
 			} catch (Exception ex) {
 				Console.WriteLine(ex.Message);
 				Console.WriteLine(ex.StackTrace);

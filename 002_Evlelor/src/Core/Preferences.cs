@@ -68,8 +68,7 @@ namespace Evlelor.Core
 				else {
 					ClientService.ClientId = IPlatformUtility.Instance.GetDefaultInteger(ClientFields.ID.ToString ());
 				}
-				string sig = null;
-				sig = IPlatformUtility.Instance.GetPermanentDefaultString (ClientFields.SIGNATURE.ToString ());				
+				string sig = IPlatformUtility.Instance.GetPermanentDefaultString (ClientFields.SIGNATURE.ToString ());				
 				// Only null triggers the fallback.
 				if (sig == null) {
 					ClientService.Signature = IPlatformUtility.Instance.GetDefaultString (ClientFields.SIGNATURE.ToString ());

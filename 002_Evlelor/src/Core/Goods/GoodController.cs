@@ -169,9 +169,8 @@ namespace Evlelor.Core.Goods
 			}
 			query += " WHERE "+condition;
 			
-			string val = "0";					
 			// Counting over the wrapped select counts the joined rows the page query would return.
-			val = DBManager.GetScalar("SELECT count(*) FROM ("+query+") as R");	
+			string val = DBManager.GetScalar("SELECT count(*) FROM ("+query+") as R");	
 
 			try
 			{				

@@ -40,7 +40,6 @@ namespace Evlelor.Core.Android.Service
 		protected override void OnHandleIntent (Intent intent)
 		{
 			try {
-				Context context = this.ApplicationContext;
 				string action = intent.Action;
 				
 				if (action.Equals ("com.google.android.c2dm.intent.REGISTRATION")) {
@@ -94,7 +93,6 @@ namespace Evlelor.Core.Android.Service
 		
 		private void HandleRegistration (Intent intent)
 		{
-			NameValueCollection parms = new NameValueCollection ();
 			RemoteBusinessService.UpdateAndroidDeviceToken ( intent.Extras.GetString ("registration_id") );
 		}
 		
@@ -112,8 +110,7 @@ namespace Evlelor.Core.Android.Service
       updateButton.Click += delegate
       {      	
       	int rating = (int)ratingBar.Rating;
-      	int itemId = idObject;
-      	RemoteBusinessService.ClientResponse(itemId, rating);
+      	RemoteBusinessService.ClientResponse(idObject, rating);
       	rankDialog.Dismiss();      		
       };
       rankDialog.Show(); 
@@ -134,11 +131,11 @@ namespace Evlelor.Core.Android.Service
       int id = 0;
       int count = 0;
       if ( intent.Extras.ContainsKey ("id") ) {        
-        string dataFromIntent = (intent.Extras.GetString ("id") );
+        string dataFromIntent = intent.Extras.GetString ("id");
         int.TryParse (dataFromIntent, out id);
       }
 			if ( intent.Extras.ContainsKey ("count") ) {        
-        string dataFromIntent = (intent.Extras.GetString ("count") );
+        string dataFromIntent = intent.Extras.GetString ("count");
         int.TryParse (dataFromIntent, out count);
       }
 			if ( intent.Extras.ContainsKey ("mact") ) {
