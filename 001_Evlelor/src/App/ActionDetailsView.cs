@@ -145,7 +145,7 @@ namespace Evlelor.App
 				getCouponButton.Visibility = ViewStates.Gone;
 
 			getCouponButton.Click += (object sender, EventArgs e) => {
-				// The barcode opens only once registration status is FINISHED; every other status
+				// The barcode opens only once registration status is REGISTERED; every other status
 				// gets the dialog.
 				if (ClientService.ClientRegStatus == ClientRegStatus.REGISTERED)
 				{

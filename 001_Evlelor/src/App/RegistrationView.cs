@@ -392,7 +392,7 @@ namespace Evlelor.App
 				phoneNumber = telText.Text;
 
 				// An empty code ends registration without recovery; the status stays
-				// WaitForRecovery so the card can be restored later.
+				// CARD_CONFIRMATION so the card can be restored later.
 				if (smsCode == null || smsCode.Length == 0) {
 					(Context as Activity).RunOnUiThread (() => {
 						loadingView.Hide();
