@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -21,12 +22,15 @@ namespace Evlelor.Tests
 		public string Screen { get { lock (screen) { return screen.ToString (); } } }
 		public string ServerLog { get { lock (serverLog) { return serverLog.ToString (); } } }
 
-		static Process Start (string program, string arguments, StringBuilder output)
+		static Process Start (string program, string arguments, StringBuilder output, string locale = null)
 		{
 			ProcessStartInfo info = new ProcessStartInfo ("mono", "\"" + Path.Combine (TestEnvironment.Folder, program) + "\" " + arguments) {
 				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
 				StandardOutputEncoding = Encoding.UTF8
 			};
+			if (locale != null) {
+				info.EnvironmentVariables ["LC_ALL"] = locale;
+			}
 			Process process = Process.Start (info);
 			process.OutputDataReceived += (sender, e) => { if (e.Data != null) { lock (output) { output.AppendLine (e.Data); } } };
 			process.ErrorDataReceived += (sender, e) => { };
@@ -51,7 +55,8 @@ namespace Evlelor.Tests
 		public void Launch (string data = null, string options = "")
 		{
 			data = data ?? Path.Combine (TestEnvironment.DataFolder, "device-" + Guid.NewGuid ().ToString ("N"));
-			device = Start ("Device.exe", "--server http://127.0.0.1:" + port + " --data \"" + data + "\" " + options, screen);
+			// A Russian phone: its current culture writes decimals with a comma.
+			device = Start ("Device.exe", "--server http://127.0.0.1:" + port + " --data \"" + data + "\" " + options, screen, "ru_RU.UTF-8");
 		}
 
 		public void Send (params string[] commands)
@@ -169,13 +174,14 @@ namespace Evlelor.Tests
 		[Fact]
 		public void RegistrationChecksFormatsAndSendsTheProfile ()
 		{
-			DeviceSession session = DeviceSession.Run (After ("screen"));
+			DeviceSession session = DeviceSession.Run (new[] { "location 55.75 37.61" }.Concat (After ("screen")).ToArray ());
 			Assert.Contains ("dialog \"\" \"Неправильный формат телефона\"", session.Screen);
 			Assert.Contains ("telephoneText = +7 (912) 345-67-89", session.Screen);
 			Assert.Contains ("check_phone.php phone=+7 (912) 345-67-89", session.ServerLog);
 			Assert.Contains ("update.php idClient=1 name=Иван", session.ServerLog);
 			Assert.Contains ("update.php idClient=1 coupon=000042", session.ServerLog);
 			Assert.Contains ("update.php idClient=1 birthdate=", session.ServerLog);
+			Assert.Contains ("update.php idClient=1 latitude=55.75 longitude=37.61", session.ServerLog);
 			Assert.Contains ("#cardView_clientName \"Ivan\"", session.Screen);
 		}
 
@@ -226,7 +232,7 @@ namespace Evlelor.Tests
 				"wait 600", "tap dataNextButton", "wait 600", "tap couponNextButton", "wait 1000");
 			session.Quit ();
 			session.Launch ();
-			session.Send ("wait 3500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "screen", "dialog ok", "wait 800", "screen", "dialog ok", "wait 800");
+			session.Send ("location 55.75 37.61", "wait 3500", "type telephoneText 9123456789", "tap phoneNextButton", "wait 800", "screen", "dialog ok", "wait 800", "screen", "dialog ok", "wait 800");
 			session.WaitForServer ("SMS to " + phone + ": ");
 			return session;
 		}
@@ -245,6 +251,7 @@ namespace Evlelor.Tests
 				Assert.Contains ("#cardView_clientNumber \"1000001\"", card);
 				Assert.Contains ("#cardView_clientName \"Ivan\"", card);
 				Assert.Contains ("changedFilteredData.php?db_version=0&idClient=1", session.ServerLog.Substring (session.ServerLog.IndexOf ("recovery.php")));
+				Assert.Contains ("update.php idClient=1 latitude=55.75 longitude=37.61", session.ServerLog);
 			}
 		}
 

@@ -46,6 +46,7 @@ namespace Device
 				return process.ExitCode;
 			}
 			Console.OutputEncoding = Encoding.UTF8;
+			Console.InputEncoding = Encoding.UTF8;
 
 			Platform.AppFolder = AppDomain.CurrentDomain.BaseDirectory;
 			Platform.DataFolder = data;

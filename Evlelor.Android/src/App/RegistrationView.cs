@@ -144,7 +144,7 @@ namespace Evlelor.App
 				// Location is optional; it is sent only when one has already been obtained.
 				if (MainActivity.currentLocation != null)
 				{
-					RemoteBusinessService.UpdateClientLocation(MainActivity.currentLocation.Latitude.ToString(), MainActivity.currentLocation.Longitude.ToString());
+					RemoteBusinessService.UpdateClientLocation(MainActivity.currentLocation.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), MainActivity.currentLocation.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				}
 				if (AfterFinishRegistration != null) {
 					AfterFinishRegistration(this, null);
@@ -451,7 +451,7 @@ namespace Evlelor.App
                                     // Обновление геолокации
                                     if (MainActivity.currentLocation != null)
 							{
-								RemoteBusinessService.UpdateClientLocation(MainActivity.currentLocation.Latitude.ToString(), MainActivity.currentLocation.Longitude.ToString());
+								RemoteBusinessService.UpdateClientLocation(MainActivity.currentLocation.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture), MainActivity.currentLocation.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture));
 							}
 								if (AfterFinishRegistration != null) {
 									AfterFinishRegistration(this, null);
